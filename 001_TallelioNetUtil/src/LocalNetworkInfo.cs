@@ -1,0 +1,14 @@
+namespace Tallelio.NetUtil
+{
+	public class LocalNetworkInfo
+	{
+		/// <summary>
+		/// Static, so one buffer is shared by every instance.
+		/// </summary>
+		static byte[] _buffer;
+
+		public LocalNetworkInfo()
+		{
+		}
+	}
+}

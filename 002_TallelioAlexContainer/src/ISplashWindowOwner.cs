@@ -1,0 +1,8 @@
+namespace Tallelio.Alex.Container
+{
+	interface ISplashWindowOwner
+	{
+		void OnNotifyPassword(string password);
+		void OnCancelPassword();
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+using Tallelio.Serialize;
+
+namespace Tallelio.Alex.Document
+{
+	/// <summary>
+	/// It specifies the granularity of selection.
+	/// </summary>
+	public enum RangeType {Char,Word,Line};
+}

@@ -1,0 +1,7 @@
+namespace Tallelio.Alex.Document
+{
+	/// <summary>
+	/// Selection progress: nothing, anchor set, being extended, or settled.
+	/// </summary>
+	public enum SelectionState {Empty,Pivot,Expansion,Fixed} 
+}

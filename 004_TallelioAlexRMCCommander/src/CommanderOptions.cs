@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+using Tallelio.Toolbox;
+using Tallelio.Alex;
+using Tallelio.Alex.Log;
+using Tallelio.Alex.Views;
+using Tallelio.Alex.Objects;
+using Tallelio.Alex.Features;
+using Tallelio.Alex.RMCCommander.Views;
+
+namespace Tallelio.Alex.RMCCommander {
+}

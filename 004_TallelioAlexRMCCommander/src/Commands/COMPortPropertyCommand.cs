@@ -1,0 +1,61 @@
+using System.Data;
+using System.Windows.Forms;
+using System.Text;
+
+using Crownwood.DotNetMagic.Docking;
+
+using Tallelio;
+using Tallelio.Toolkit;
+using Tallelio.Toolkit.MagicDock;
+using Tallelio.Toolkit.FormUtil;
+
+using Tallelio.Granados;
+using Tallelio.TerminalEmulator;
+using Tallelio.Guevara;
+
+
+using Tallelio.Alex;
+using Tallelio.Alex.Common;
+using Tallelio.Alex.Data;
+using Tallelio.Alex.Data.Transport;
+using Tallelio.Alex.Docks;
+using Tallelio.Alex.Features;
+using Tallelio.Alex.Menus;
+using Tallelio.Alex.MDIForm;
+using Tallelio.Alex.Objects;
+using Tallelio.Alex.Resources;
+using Tallelio.Alex.Scanner;
+using Tallelio.Alex.Dialogs;
+using Tallelio.SSHC;
+using Tallelio.SSHCV2;
+using Tallelio.PKI;   
+
+namespace Tallelio.Alex.RMCCommander.Commands {
+	/// <summary>
+	/// Menu entry for serial (COM) port properties, shown for RMC port targets. Exec does nothing
+	/// and always reports Success.
+	/// </summary>
+	internal class ComPortPropertyCommand : AlCommand {
+
+		public override AlMenuItem ConstructMenu() {
+			AlMenuItem item = new AlMenuItem(this, "comport-property");
+
+			item.Text = CommanderEnv.Strings.GetString("Menu.ComPortProperty");
+			item.Order = 3010;
+			item.ImageList       = AlEnv.ImageList.IL16;
+			item.ImageIndex      = 18;
+
+			return item;
+		}
+
+		public override void AdjustMenu(AlexObject[] target ,AlMenuItem menu) {
+		}
+
+		public override FeatureTarget Target { get { return FeatureTarget.RMCPort;}}
+
+		public override CommandResult Exec(AlexObject[] targets, string command_id){
+			return CommandResult.Success;
+		}
+
+	}
+}

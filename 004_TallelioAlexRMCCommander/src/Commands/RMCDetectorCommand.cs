@@ -1,0 +1,103 @@
+using System;
+using Tallelio.Alex.Features;
+using Tallelio.Alex.Objects;
+using Tallelio.Alex.Menus;
+using Tallelio.Alex.Connection;
+using Tallelio.Alex.Data;
+
+
+namespace Tallelio.Alex.RMCCommander.Commands
+{
+	/// <summary>
+	/// RMCCommanderの機能拡張です。[ネットワーク上のRMC検出]メニューを追加します。
+	/// </summary>
+	class RMCDetectorCommand : AlCommand
+	{
+		public override AlMenuItem ConstructMenu()
+		{
+			AlMenuItem m = new AlMenuItem(this, "rmc-detection");
+			m.Text = CommanderEnv.Strings.GetString("Menu.RMCDetector");
+			m.Order = 2010;
+			return m;
+		}
+
+		public override void AdjustMenu( AlexObject[] target, AlMenuItem menu )
+		{
+		}
+
+		public override FeatureTarget Target{ get{return FeatureTarget.NETWORK;}}
+
+		/// <summary>
+		/// Major version 6 refuses the command and shows a warning before the detection dialog
+		/// opens.
+		/// </summary>
+		public override CommandResult Exec( AlexObject[] target, string command_id )
+		{
+			if(Environment.OSVersion.Version.Major == 6)
+			{
+				CommanderUtil.Warning(AlEnv.Frame, "Message.RMCDetectorDialog.FeatureNotAvailableOnVista");
+				return CommandResult.CANCELED;
+			}
+			else
+			{
+				using(RMCDetectorDialog dialog = new RMCDetectorDialog())
+				{
+					if(dialog.ShowDialog(AlEnv.Frame) == System.Windows.Forms.DialogResult.OK)
+					{
+						// All devices are saved in one transaction, so if any save fails, none of
+						// them are kept.
+						AlexDBSession session = null;
+						try
+						{
+							session = AlexDB.CreateSession();
+							IAlexDAO dao = AlexDB.CreateAlexDAO(session);
+							session.BeginTransaction();
+							foreach(RMC desc in dialog.DetectedRMC)
+							{
+								// SaveRMC runs before the connection parameters are built, so desc
+								// carries its key when RMCConnectionParam is created from it.
+								dao.SaveRMC(desc); // 登録し、PKを取得
+								// 接続用パラメータを生成
+								RMCConnectionParam conParam = new RMCConnectionParam(desc);
+								conParam.Address = desc.IPAddress;
+								// Default connection is SSH with password authentication on port
+								// 22; the account is a placeholder and the password is left empty
+								// for the user to enter later.
+								conParam.HostName = "";
+								conParam.Port = 22;
+								conParam.Method = AlexConnectionParam.ConnectionMethod.SSH;
+								conParam.AuthType = AlexConnectionParam.SSHAuthType.PASSWORD;
+								conParam.LoginAccount = "rmc";	// ダミー
+								conParam.Password = "";	// 後でユーザに入力してもらう
+								conParam.EnablePassword = "";
+								dao.SaveRMCConnectionParam(conParam);
+
+								// Tree nodes are added inside the transaction, while Refresh runs
+								// only after Commit succeeds.
+								AlEnv.RMCTree.AddChild(desc);
+							}
+							session.Commit();
+							AlEnv.RMCTree.Refresh();
+						}
+						catch(Exception)
+						{
+							// If CreateSession itself throws, session is still null here and in
+							// the finally block, so these calls throw too.
+							session.Rollback();
+							// エラー
+							CommanderUtil.Warning(AlEnv.Frame, "Message.AddRMCDialog.RegistrationError");
+							return CommandResult.FAILED;
+						}
+						finally
+						{
+							session.Close();
+						}
+						return CommandResult.SUCCESSFUL;
+					}
+					else
+						return CommandResult.CANCELED;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,73 @@
+using System.Windows.Forms;
+using Tallelio.Alex;
+using Tallelio.Alex.Features;
+using Tallelio.Alex.Menus;
+using Tallelio.Alex.Objects;
+
+namespace Tallelio.Alex.RMCCommander.Views
+{
+	/// <summary>
+	///  [Show Log)] 右クリック（RMC)
+	/// </summary>
+	public class RMCLogViewFactory : AbstractLogViewFactory
+	{
+		public RMCLogViewFactory()
+		{
+		}
+
+		public override AlMenuItem ConstructMenu(){
+			AlMenuItem menu = new AlMenuItem(this,"log-view");
+			menu.Text = CommanderEnv.Strings.GetString("Menu.RMCLogView");
+			menu.Order = 3010;
+			return menu;
+		}
+
+		/// <summary>
+		/// Only a single selection gets the submenu; more than one controller disables the whole
+		/// entry.
+		/// </summary>
+		public override void AdjustMenu(AlexObject[] target,AlMenuItem menu){
+			if(target.Length!=1){
+				menu.Enabled = false;
+				return;
+			}
+			
+			// The cast relies on this factory being offered only for controller targets.
+			RMC rmc = (RMC)(target[0]);
+			
+			menu.Enabled = true;
+			
+			// Submenu items are rebuilt on every popup so their enabled state tracks the selected
+			// controller.
+			menu.MenuCommands.Clear();
+			
+			AlMenuItem item = new AlMenuItem(this,"rmc");
+			item.Text = CommanderEnv.Strings.GetString("Menu.RMCLogView.Generic") ;
+			item.ImageList = AlEnv.ImageList.IL16;
+			item.ImageIndex = AlexUtil.GetImageIndexForRMC(rmc);
+			menu.MenuCommands.Add(item);
+			
+			// The command id "mail" becomes the log id passed to CreateView.
+			AlMenuItem item2 = new AlMenuItem(this,"mail");
+			item2.Text = CommanderEnv.Strings.GetString("Menu.RMCLogView.Mail");
+			item2.ImageList = AlEnv.ImageList.IL16;
+			item2.ImageIndex = 14;
+			menu.MenuCommands.Add(item2);
+
+			// The MR345RM model has no mail log, so that item is greyed out.
+			if(rmc.Model==RMCModel.MR345RM){	//このモデルだけはメール送れないなー
+				item2.Enabled = false;
+			}else{
+				item2.Enabled = true;
+			}
+		}
+
+		/// <summary>
+		/// メニュー表示対象
+		/// </summary>
+		public override FeatureTarget Target
+		{
+			get { return FeatureTarget.RMC; }
+		}
+	}
+}
