@@ -14,6 +14,19 @@ namespace Tallelio.NetUtil
 		private int			_dhcpEnabled;
 		private string		_gatewayAddress;
 
+		internal NetworkAdapterInfo(string name, string description, string ipAddress, string netMask, byte[] address, int type, int index, int dhcpEnabled, string gatewayAddress)
+		{
+			_name = name;
+			_description = description;
+			_ipAddress = ipAddress;
+			_netMask = netMask;
+			_address = address;
+			_type = type;
+			_index = index;
+			_dhcpEnabled = dhcpEnabled;
+			_gatewayAddress = gatewayAddress;
+		}
+
 		public string Name
 		{
 			get {return _name;}

@@ -1,5 +1,4 @@
 using System;
-using Tallelio.Serialize;
 
 namespace Tallelio.Alex.Document
 {
