@@ -1,6 +1,3 @@
-using Tallelio.Toolkit;
-using Tallelio.Granados;
-
 namespace Tallelio.Guevara
 {
 	/// <summary>

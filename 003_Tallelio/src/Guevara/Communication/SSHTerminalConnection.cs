@@ -1,0 +1,67 @@
+// SSH1 stand-in: no package has an SSH1 client, so a session stored as ConnectionMethod.SSH1 is
+// made with SSH2 here (shared/DESIGN.md). Telnet is unreachable from the program and not made at all.
+using System;
+using System.Threading;
+using Renci.SshNet;
+using VaraTerm;
+
+namespace Tallelio.Guevara.Communication
+{
+	internal class SSHTerminalConnection : TerminalConnection
+	{
+		private SshClient _client;
+		private ShellStream _stream;
+		private ManualResetEvent _closed = new ManualResetEvent(false);
+		private int _closing;
+
+		/// <summary>Connects, authenticates (password and keyboard-interactive) and opens a vt100 shell.</summary>
+		internal SSHTerminalConnection(TCPTerminalParam param, string password, HostKeyCheckCallback keycheck, SocketWithTimeout owner) : base(param) {
+			if(param.Method==ConnectionMethod.Telnet) throw new NotSupportedException("Telnet connections are not supported");
+			string account = ((SSHTerminalParam)param).Account;
+			KeyboardInteractiveAuthenticationMethod kbd = new KeyboardInteractiveAuthenticationMethod(account);
+			kbd.AuthenticationPrompt += delegate(object sender, Renci.SshNet.Common.AuthenticationPromptEventArgs e) {
+				foreach(Renci.SshNet.Common.AuthenticationPrompt prompt in e.Prompts) prompt.Response = password;
+			};
+			ConnectionInfo info = new ConnectionInfo(param.Host, param.Port, account, new PasswordAuthenticationMethod(account, password), kbd);
+			info.Timeout = TimeSpan.FromSeconds(20);
+			_client = new SshClient(info);
+			_client.HostKeyReceived += delegate(object sender, Renci.SshNet.Common.HostKeyEventArgs e) {
+				e.CanTrust = keycheck==null || keycheck(e);
+			};
+			if(owner!=null) owner._client = _client;
+			_client.Connect();
+			_stream = _client.CreateShellStream("vt100", 256, 25, 0, 0, 0x10000);
+			_stream.Closed += delegate { _closed.Set(); };
+		}
+
+		public override bool Available {
+			get {return _stream.DataAvailable;}
+		}
+
+		protected override void Write(byte[] data) {
+			_stream.Write(data, 0, data.Length);
+			_stream.Flush();
+		}
+
+		protected override void ResizePty(int cols, int rows) {
+			_stream.ChangeWindowSize((uint)cols, (uint)rows, 0, 0);
+		}
+
+		protected internal override int Read(byte[] buffer) {
+			return _stream.Read(buffer, 0, buffer.Length);
+		}
+
+		public override void Close() {
+			if(Interlocked.Exchange(ref _closing, 1)!=0) return;
+			try {
+				_client.Disconnect();
+				// Disposing the stream while the channel is still closing can deadlock (DESIGN.md).
+				_closed.WaitOne(3000);
+				_stream.Dispose();
+				_client.Dispose();
+			}
+			catch(Exception) {
+			}
+		}
+	}
+}
