@@ -2,10 +2,8 @@ using System;
 using System.Data;
 using System.Net;
 using System.Collections;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 
-using Tallelio.Alex;
-using Tallelio.Granados;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Connection;
 
@@ -63,7 +61,7 @@ namespace Tallelio.Alex.Data
 				DeleteGlobalPassword (tx);
 				InsertGlobalPassword (tx, password);
 				InternalCommit (tx);
-			} catch (DataException ex) {
+			} catch (System.Data.Common.DbException ex) {
 				InternalRollback (tx);
 				throw new AlexDAOException ("database error", ex);
 			}
@@ -138,7 +136,7 @@ namespace Tallelio.Alex.Data
 				}
 
 				InternalCommit(tx);
-			} catch (DataException ex) {
+			} catch (System.Data.Common.DbException ex) {
 				InternalRollback (tx);
 				throw new AlexDAOException("database error", ex);
 			}
@@ -151,8 +149,8 @@ namespace Tallelio.Alex.Data
 			FbCommand command = CreateCommand (sql, tx);
 			command.Parameters.Add (new FbParameter ("@rmc_sys_id", param.RMC.ObjectID));
 
-			// COUNT(*) is unboxed straight to int here. Any count above zero means the row exists.
-			int count = (int) command.ExecuteScalar ();
+			// COUNT(*) comes back as a 64-bit value. Any count above zero means the row exists.
+			int count = Convert.ToInt32 (command.ExecuteScalar ());
 			if (count > 0) {
 				return true;
 			} else {
@@ -236,7 +234,7 @@ namespace Tallelio.Alex.Data
 				}
 
 				InternalCommit (tx);
-			} catch (DataException ex) {
+			} catch (System.Data.Common.DbException ex) {
 				InternalRollback (tx);
 				throw ex;
 			}
@@ -249,7 +247,7 @@ namespace Tallelio.Alex.Data
 			FbCommand command = CreateCommand (sql, tx);
 			command.Parameters.Add (new FbParameter ("@option_name", name));
 
-			int count = (int) command.ExecuteScalar ();
+			int count = Convert.ToInt32 (command.ExecuteScalar ());
 			if (count > 0) return true; else return false;
 		}
 
@@ -404,7 +402,7 @@ namespace Tallelio.Alex.Data
 					UpdateRMC (tx, rmc);
 				}
 				InternalCommit (tx);
-			} catch (DataException ex) {
+			} catch (System.Data.Common.DbException ex) {
 				InternalRollback (tx);
 				throw new AlexDAOException("database error", ex);
 			}
@@ -428,7 +426,7 @@ namespace Tallelio.Alex.Data
 				command.Parameters.Add (new FbParameter ("@rmc_sys_id", rmc.ObjectID));
 				command.Parameters.Add (new FbParameter ("@rmc_id", rmc.RMCID));
 				command.Parameters.Add (new FbParameter ("@rmc_name", rmc.Name));
-				command.Parameters.Add (new FbParameter ("@ip", rmc.IPAddress));
+				command.Parameters.Add (new FbParameter ("@ip", rmc.IPAddress.ToString ()));
 				command.Parameters.Add (new FbParameter ("@rmc_model_id", Enum2RMCModelID(rmc.Model)));
 				command.Parameters.Add (new FbParameter ("@software_version", rmc.SoftwareVersion));
 				command.Parameters.Add (new FbParameter ("@hardware_version", rmc.HardwareVersion));
@@ -440,7 +438,7 @@ namespace Tallelio.Alex.Data
 				foreach (RMCPort port in rmc.Ports) {
 					InsertRMCPort (tx, port);
 				}
-			} catch (DataException ex) {
+			} catch (System.Data.Common.DbException ex) {
 				// On failure the generator value is dropped and ObjectID goes back to -1, so the
 				// object does not keep an id that was never written. The exception is rethrown for
 				// the caller to roll back.
@@ -466,7 +464,7 @@ namespace Tallelio.Alex.Data
 			command.Parameters.Add (new FbParameter ("@rmc_sys_id", rmc.ObjectID));
 			command.Parameters.Add (new FbParameter ("@rmc_id", rmc.RMCID));
 			command.Parameters.Add (new FbParameter ("@rmc_name", rmc.Name));
-			command.Parameters.Add (new FbParameter ("@ip", rmc.IPAddress));
+			command.Parameters.Add (new FbParameter ("@ip", rmc.IPAddress.ToString ()));
 			command.Parameters.Add (new FbParameter ("@rmc_model_id", Enum2RMCModelID (rmc.Model)));
 			command.Parameters.Add (new FbParameter ("@software_version", rmc.SoftwareVersion));
 			command.Parameters.Add (new FbParameter ("@hardware_version", rmc.HardwareVersion));
@@ -523,7 +521,7 @@ namespace Tallelio.Alex.Data
 				command.Parameters.Add (new FbParameter ("@csize", port.CSize));
 				command.Parameters.Add (new FbParameter ("@use_type", UseTypeToInt32 (port.UseType)));
 				command.ExecuteNonQuery ();
-			} catch (DataException ex) {
+			} catch (System.Data.Common.DbException ex) {
 				// Resets the port id to -1 when the insert fails, in the same way InsertRMC does.
 				port.ObjectID = -1;
 				throw ex;
@@ -583,7 +581,7 @@ namespace Tallelio.Alex.Data
 				command.ExecuteNonQuery ();
 
 				InternalCommit (tx);
-			} catch (DataException ex) {
+			} catch (System.Data.Common.DbException ex) {
 				InternalRollback (tx);
 				throw ex;
 			}
@@ -636,7 +634,7 @@ namespace Tallelio.Alex.Data
 				}
 
 				InternalCommit (tx);
-			} catch (DataException ex) {
+			} catch (System.Data.Common.DbException ex) {
 				InternalRollback (tx);
 				throw ex;
 			}
@@ -649,7 +647,7 @@ namespace Tallelio.Alex.Data
 			FbCommand command = CreateCommand (sql, tx);
 			command.Parameters.Add (new FbParameter ("@rmc_sys_id", objectID));
 
-			int count = (int) command.ExecuteScalar ();
+			int count = Convert.ToInt32 (command.ExecuteScalar ());
 			if (count > 0) return true; else return false;
 		}
 

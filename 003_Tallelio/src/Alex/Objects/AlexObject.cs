@@ -1,7 +1,3 @@
-using System.Runtime.Serialization.Formatters.Binary;
-using System.Windows.Forms;
-using Tallelio.Alex.Connection;
-
 namespace Tallelio.Alex.Objects
 {
 	public interface IAlObjectListener 
