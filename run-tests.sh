@@ -4,4 +4,8 @@ set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build RMCCommander.sln
-xvfb-run -a dotnet test tests/RMCCommander.Tests.csproj --no-build
+xvfb-run -a dotnet test tests/RMCCommander.Tests.csproj --no-build --filter 'Category!=Netns'
+# Network tests run only inside a namespace pair of their own, never on this machine's network.
+trap 'stubs/iphlpapi/netns.sh down' EXIT
+stubs/iphlpapi/netns.sh up
+ip netns exec rmcd-pc dotnet test tests/RMCCommander.Tests.csproj --no-build --filter Category=Netns

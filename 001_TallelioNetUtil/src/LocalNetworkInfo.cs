@@ -21,8 +21,8 @@ namespace Tallelio.NetUtil
 		unsafe public static NetworkAdapterInfo GetAdapter(int index)
 		{
 			uint size = _buffer==null? 0 : (uint)_buffer.Length;
-			uint ret;
-			if(_buffer==null || (ret = Fill(&size))==ERROR_BUFFER_OVERFLOW) {
+			uint ret = Fill(&size);
+			if(ret==ERROR_BUFFER_OVERFLOW) {
 				_buffer = new byte[size];
 				ret = Fill(&size);
 			}
