@@ -12,7 +12,6 @@ using Crownwood.DotNetMagic.Menus;
 
 using Tallelio;
 using Tallelio.Alex.Features;
-using Tallelio.Alex.Constants;
 using Tallelio.Alex.Views;
 using Tallelio.Alex.Menus;
 using Tallelio.Alex.Objects;
@@ -965,7 +964,7 @@ namespace Tallelio.Alex.Container
 		/// </summary>
 		public void AddView(ViewCreationResult r)
 		{
-			if(r.position == ViewPosition.AsTabPage)
+			if(r.position == ViewPosition.Inner)
 			{
 				TabPage page = new TabPage(r.title, r.view.ViewControl, null, r.imageIndex);
 				page.Selected = true;

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using Tallelio.Toolbox;
 using Tallelio.Alex;
-using Tallelio.Alex.Log;
 using Tallelio.Alex.Views;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Features;

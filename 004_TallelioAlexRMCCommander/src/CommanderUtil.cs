@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
-using Tallelio.Toolbox;
-using Tallelio.Toolbox.Log;
 using Tallelio.Alex;
 using Tallelio.Alex.Connection;
 using Tallelio.Alex.Objects;

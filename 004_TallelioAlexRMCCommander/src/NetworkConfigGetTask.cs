@@ -7,6 +7,7 @@ using Tallelio.Alex.Controls;
 using Tallelio.Alex.Features;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Scripting;
+using Tallelio.Alex.RMCCommander.Commands;
 using System.Net;
 
 namespace Tallelio.Alex.RMCCommander

@@ -3,6 +3,7 @@ using Tallelio.Alex.Controls;
 using Tallelio.Alex.Features;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Scripting;
+using Tallelio.Alex.RMCCommander.Commands;
 
 using System.Collections;
 

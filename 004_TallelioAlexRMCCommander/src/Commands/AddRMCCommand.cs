@@ -26,7 +26,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 		public override FeatureTarget Target
 		{
-			get{ return FeatureTarget.RMCTree;}
+			get{ return FeatureTarget.MotherTree;}
 		}
 
 		public override CommandResult Exec(AlexObject[] targets, string command_id)
@@ -38,10 +38,10 @@ namespace Tallelio.Alex.RMCCommander.Commands
                 // once; cancel leaves the tree unchanged.
                 AlEnv.RMCTree.AddChild(addRMCDialog.TargetRMC);
                 AlEnv.RMCTree.Refresh();
-                return CommandResult.OK;
+                return CommandResult.Succeeded;
             }
             else
-                return CommandResult.CANCEL;
+                return CommandResult.Cancelled;
 		}
 	}
 }

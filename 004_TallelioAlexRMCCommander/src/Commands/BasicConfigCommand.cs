@@ -42,9 +42,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			CommanderUtil.ActivateSessionView();
 			BasicConfigDialog dlg = new BasicConfigDialog(rmc);
 			if(dlg.ShowDialog(AlEnv.Frame)==System.Windows.Forms.DialogResult.OK) {
-				return CommandResult.SUCCESS;
+				return CommandResult.Succeeded;
 			} else {
-				return CommandResult.CANCEL;
+				return CommandResult.Cancelled;
 			}
 		}
 

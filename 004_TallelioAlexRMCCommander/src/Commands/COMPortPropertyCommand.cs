@@ -51,10 +51,10 @@ namespace Tallelio.Alex.RMCCommander.Commands {
 		public override void AdjustMenu(AlexObject[] target ,AlMenuItem menu) {
 		}
 
-		public override FeatureTarget Target { get { return FeatureTarget.RMCPort;}}
+		public override FeatureTarget Target { get { return FeatureTarget.Port;}}
 
 		public override CommandResult Exec(AlexObject[] targets, string command_id){
-			return CommandResult.Success;
+			return CommandResult.Succeeded;
 		}
 
 	}

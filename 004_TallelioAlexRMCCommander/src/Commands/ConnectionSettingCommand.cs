@@ -30,7 +30,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		}
 
 		public override FeatureTarget Target{
-			get{return FeatureTarget.AlexObject;}
+			get{return FeatureTarget.RMC;}
 		}
 
 		public override CommandResult Exec(AlexObject[] targets,string command_id) {
@@ -42,9 +42,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				// The tree is refreshed only when the dialog returns OK, so that saved connection
 				// settings appear in it; cancelling leaves it unchanged.
 				AlEnv.RMCTree.Refresh();
-				return CommandResult.SUCCESS;
+				return CommandResult.Succeeded;
 			}
-			return CommandResult.ABORTED;
+			return CommandResult.Cancelled;
 		}
 	}
 }

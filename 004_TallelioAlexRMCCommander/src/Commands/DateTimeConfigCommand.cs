@@ -30,7 +30,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		}
 
 		public override FeatureTarget Target{
-			get{return FeatureTarget.AlexObject;}
+			get{return FeatureTarget.RMC;}
 		}
 
 		public override CommandResult Exec(AlexObject[] target,string command_id) {
@@ -38,9 +38,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// is enabled.
 			DateTimeConfigDialog dialog = new DateTimeConfigDialog();
 			if(dialog.ShowDialog(AlEnv.Frame)==DialogResult.OK){
-				return CommandResult.SUCCESS;
+				return CommandResult.Succeeded;
 			}
-			return CommandResult.ABORTED;
+			return CommandResult.Cancelled;
 		}
 	}
 }

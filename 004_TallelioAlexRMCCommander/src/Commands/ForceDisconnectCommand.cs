@@ -52,7 +52,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
 
 		public override void AdjustMenu(AlexObject[] target ,AlMenuItem menu) {
 		}
-		public override FeatureTarget Target { get { return FeatureTarget.Tree;}}
+		public override FeatureTarget Target { get { return FeatureTarget.RMC;}}
 
 		public override CommandResult Exec(AlexObject[] targets, string command_id){
 			foreach(AlexObject ao in targets) {
@@ -69,7 +69,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
 					}
 				}
 			}
-			return CommandResult.Success;
+			return CommandResult.Succeeded;
 		}
 	}
 }

@@ -38,7 +38,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
         }
 		
         public override FeatureTarget Target {
-            get { return FeatureTarget.Objects;}
+            get { return FeatureTarget.RMC;}
         }
 
         public override CommandResult Exec(AlexObject[] targets,string command_id) {
@@ -47,8 +47,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
             RMC rmc = (RMC) targets[0];
             CommanderUtil.ActivateSessionView();
             MailConfigDialog dialog = new MailConfigDialog(rmc);
-            if(dialog.ShowDialog(AlEnv.Frame) == DialogResult.OK) return CommandResult.Success;
-            else return CommandResult.Cancel;
+            if(dialog.ShowDialog(AlEnv.Frame) == DialogResult.OK) return CommandResult.Succeeded;
+            else return CommandResult.Cancelled;
         }
     }
 

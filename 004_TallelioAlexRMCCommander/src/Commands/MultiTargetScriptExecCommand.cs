@@ -35,12 +35,12 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		{
 			get
 			{
-				return FeatureTarget.MultiselectMenu;
+				return FeatureTarget.RMC;
 			}
 		}
 		public override CommandResult Exec(AlexObject[] targets, string command_id)
 		{
-			return CommandResult.Succeed;
+			return CommandResult.Succeeded;
 		}
 	}
 

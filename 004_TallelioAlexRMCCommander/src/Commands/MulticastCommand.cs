@@ -40,7 +40,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		{
 			get
 			{
-				return FeatureTarget.ConnectedContainer;
+				return FeatureTarget.RMC;
 			}
 		}
 		public override CommandResult Exec(AlexObject[] targets, string command_id)
@@ -59,9 +59,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// Only an OK result counts as success; closing the dialog any other way reports
 			// Cancel.
 			if (cmd.ShowDialog(AlEnv.Frame) == DialogResult.OK)
-				return CommandResult.Succeed;
+				return CommandResult.Succeeded;
 			
-			return CommandResult.Cancel;
+			return CommandResult.Cancelled;
 		}
 
 	}

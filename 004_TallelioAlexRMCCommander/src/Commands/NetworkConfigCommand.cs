@@ -31,7 +31,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
 
 		public override FeatureTarget Target {
 			get {
-				return FeatureTarget.All;
+				return FeatureTarget.RMC;
 			}
 		}
 
@@ -46,9 +46,9 @@ namespace Tallelio.Alex.RMCCommander.Commands {
 
 			// OK maps to SUCCESS; any other dialog result counts as CANCELED.
 			if (dlg.ShowDialog(AlEnv.Frame) == DialogResult.OK)
-				return CommandResult.SUCCESS;
+				return CommandResult.Succeeded;
 			else
-				return CommandResult.CANCELED;
+				return CommandResult.Cancelled;
 		}
 	}
 }

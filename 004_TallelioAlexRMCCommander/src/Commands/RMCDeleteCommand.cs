@@ -34,7 +34,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		}
 
 		public override FeatureTarget Target{
-			get{return FeatureTarget.AlexObject;}
+			get{return FeatureTarget.RMC;}
 		}
 
 		public override CommandResult Exec(AlexObject[] target,string command_id) {
@@ -46,7 +46,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 			CommanderUtil.DeleteRMC(rmctarget);
 			// SUCCESS is returned once DeleteRMC returns, whatever it did.
-			return CommandResult.SUCCESS;
+			return CommandResult.Succeeded;
 		}
 
 	}

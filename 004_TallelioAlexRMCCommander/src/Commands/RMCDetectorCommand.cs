@@ -25,7 +25,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		{
 		}
 
-		public override FeatureTarget Target{ get{return FeatureTarget.NETWORK;}}
+		public override FeatureTarget Target{ get{return FeatureTarget.MotherTree;}}
 
 		/// <summary>
 		/// Major version 6 refuses the command and shows a warning before the detection dialog
@@ -36,7 +36,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			if(Environment.OSVersion.Version.Major == 6)
 			{
 				CommanderUtil.Warning(AlEnv.Frame, "Message.RMCDetectorDialog.FeatureNotAvailableOnVista");
-				return CommandResult.CANCELED;
+				return CommandResult.Cancelled;
 			}
 			else
 			{
@@ -86,16 +86,16 @@ namespace Tallelio.Alex.RMCCommander.Commands
 							session.Rollback();
 							// エラー
 							CommanderUtil.Warning(AlEnv.Frame, "Message.AddRMCDialog.RegistrationError");
-							return CommandResult.FAILED;
+							return CommandResult.Failed;
 						}
 						finally
 						{
 							session.Close();
 						}
-						return CommandResult.SUCCESSFUL;
+						return CommandResult.Succeeded;
 					}
 					else
-						return CommandResult.CANCELED;
+						return CommandResult.Cancelled;
 				}
 			}
 		}

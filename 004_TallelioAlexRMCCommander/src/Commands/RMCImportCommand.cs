@@ -32,7 +32,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		public override FeatureTarget Target
 		{
 			// The command works on a selection of several objects rather than on a single one.
-			get{return FeatureTarget.MultiTarget;}
+			get{return FeatureTarget.MotherTree;}
 		}
 
 		public override CommandResult Exec(AlexObject[] targets, string command_id)
@@ -43,7 +43,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			if(dlg.ShowDialog(AlEnv.Frame)==System.Windows.Forms.DialogResult.OK)
 			{
 				AlEnv.RMCTree.Refresh();
-				return CommandResult.Successful;
+				return CommandResult.Succeeded;
 			}
 			return CommandResult.Failed;
 		}

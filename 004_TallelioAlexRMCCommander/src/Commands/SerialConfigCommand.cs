@@ -48,9 +48,9 @@ namespace Tallelio.Alex.RMCCommander.Commands{
 			SerialConfigDialog dialog = new SerialConfigDialog(rmc);
 			// Any result other than OK, including cancel, is reported as failure.
 			if(dialog.ShowDialog(AlEnv.Frame)==DialogResult.OK)
-				return CommandResult.Success;
+				return CommandResult.Succeeded;
 			else
-				return CommandResult.Failure;
+				return CommandResult.Failed;
 		}
 	}
 }

@@ -53,9 +53,9 @@ namespace Tallelio.Alex.RMCCommander.Commands {
             SpyConfigDialog dlg = new SpyConfigDialog(rmc);
             
             if(dlg.ShowDialog(AlEnv.Frame) == System.Windows.Forms.DialogResult.OK) {
-                return CommandResult.SUCCESS;
+                return CommandResult.Succeeded;
             } else {
-                return CommandResult.CANCELED;
+                return CommandResult.Cancelled;
             }
         }
     }

@@ -72,8 +72,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			TargetConfigDialog d = new TargetConfigDialog(rmc);
 			// OK means the dialog completed its work. Any other result, including closing the
 			// window, reports Abort.
-			if (d.ShowDialog(AlEnv.Frame) == System.Windows.Forms.DialogResult.OK) return CommandResult.Done;
-			else return CommandResult.Abort;
+			if (d.ShowDialog(AlEnv.Frame) == System.Windows.Forms.DialogResult.OK) return CommandResult.Succeeded;
+			else return CommandResult.Cancelled;
 		} // Exec(AlexObject[], string)
 	} // TargetConfigCommand
 }

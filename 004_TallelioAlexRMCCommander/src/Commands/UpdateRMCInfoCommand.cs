@@ -52,7 +52,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
             if(message != null){
                 DialogResult ret = AlexUtil.AskUserYesNo(AlEnv.Frame, message);
                 if(ret != DialogResult.Yes) {
-                    return CommandResult.Cancel;
+                    return CommandResult.Cancelled;
                 }
             }
             // One DB session is shared by every RMC in the batch, and ProcessData saves through
@@ -72,7 +72,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
                 session.Close();
             }
             AlEnv.RMCTree.Refresh();
-            return CommandResult.Success;
+            return CommandResult.Succeeded;
         }
 
         protected override string GetConfirmMessage(RMC rmc) {

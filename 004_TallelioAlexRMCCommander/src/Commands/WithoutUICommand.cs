@@ -63,7 +63,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
                     // A null message skips the prompt entirely. Anything other than Yes aborts
                     // before any work is done.
                     if(message!=null && AlexUtil.AskUserYesNo(AlEnv.Frame, message) != DialogResult.Yes)
-		        return(CommandResult.Abort);
+		        return(CommandResult.Cancelled);
 
 		    return ProcessCommand(rmc, command_id);
 		} // Exec(AlexObject[], string)

@@ -54,7 +54,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 					} // else if (task.Status == SyncScriptTaskWindow.TaskStatus.Error)
 					// ProcessData runs only after a successful task, so failed runs never store
 					// partial data.
-					return(CommandResult.Fail);
+					return(CommandResult.Failed);
 				} // if (task.ShowDialog(AlEnv.Frame) != DialogResult.OK)
 
 				// 取得した設定情報を格納領域へ保存する。
@@ -65,9 +65,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				// Exceptions from the task or from ProcessData are reported as one generic
 				// failure, and the details are dropped.
 				CommanderUtil.Warning(AlEnv.Frame, "Message.Common.RMCCommandExecutionFailure");
-				return(CommandResult.Fail);
+				return(CommandResult.Failed);
 			} // catch
-			return(CommandResult.Done);
+			return(CommandResult.Succeeded);
 		} // ProcessCommand(RMC, string)
 
 		/// <summary>

@@ -36,13 +36,13 @@ namespace Tallelio.Alex.RMCCommander.Views
 			RMCLogView ctrl = new RMCLogView(rmc,new LogGetTask(rmc,log_id),log_id);
 			// A failed or cancelled download still returns the view, only with a Cancel result.
 			if(ctrl.ExecDownload()){
-				result.result = CommandResult.Sucess;
+				result.result = CommandResult.Succeeded;
 			}else{
-				result.result = CommandResult.Cancel;
+				result.result = CommandResult.Cancelled;
 			}
 			result.view = ctrl;
 			result.title = ctrl.Title;
-			result.position = ViewPosition.DocumentWindow;
+			result.position = ViewPosition.Inner;
 			result.imageIndex = 12;
 			return result;
 		}

@@ -171,18 +171,18 @@ namespace Tallelio.Alex.RMCCommander.Views
 		/// shows nothing at all.
 		/// </summary>
 		void ShowContextMenu(Point point) {
-			FeatureTarget target = FeatureTarget.NONE ;
+			FeatureTarget target = FeatureTarget.Unknown ;
 			ArrayList list = new ArrayList();
 			foreach(ListViewItem lvi in _listView.SelectedItems) {
 				if(lvi.Tag!=null) {
 					if(lvi.Tag is RMC) {
 						// The first tagged item fixes the target kind; later items must match it.
-						if(target==FeatureTarget.NONE) target = FeatureTarget.RMC;
+						if(target==FeatureTarget.Unknown) target = FeatureTarget.RMC;
 						else if(target==FeatureTarget.RMC) ;
 						else return;
 					}else if(lvi.Tag is RMCPort) {
-						if(target==FeatureTarget.NONE) target = FeatureTarget.RMC_PORT;
-						else if(target==FeatureTarget.RMC_PORT) ;
+						if(target==FeatureTarget.Unknown) target = FeatureTarget.Port;
+						else if(target==FeatureTarget.Port) ;
 						else return;
 					}
 					// Tags that are neither RMC nor RMCPort still join the list without changing
@@ -225,7 +225,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 				ConnectPortTerminalViewFactory factory = new ConnectPortTerminalViewFactory();
 				factory.ConnectionTag = dlg.ConnectionTag;
 				ViewCreationResult r = factory.CreateView(port,null);
-				if(r.result == CommandResult.SUCCESS) AlEnv.AlexContainer.AddView(r);
+				if(r.result == CommandResult.Succeeded) AlEnv.AlexContainer.AddView(r);
 			}else
 				AlexUtil.Warning(AlEnv.Frame,dlg.ErrorMessage);
 		}

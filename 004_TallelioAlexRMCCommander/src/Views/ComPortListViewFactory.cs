@@ -21,7 +21,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
 		public override void AdjustMenu(AlexObject[] target, AlMenuItem menu) {}
 
 		public override Tallelio.Alex.Features.FeatureTarget Target {
-			get { return FeatureTarget.VIEW;}
+			get { return FeatureTarget.ViewMenu;}
 		}
 
 		/// <summary>
@@ -29,8 +29,8 @@ namespace Tallelio.Alex.RMCCommander.Views {
 		/// </summary>
 		public override ViewCreationResult CreateFirst(AlexObject target) {
 			ViewCreationResult ret = new ViewCreationResult();
-			ret.position = ViewPosition.EXTENSION_BOTTOM;
-			ret.result = CommandResult.SUCCESS;
+			ret.position = ViewPosition.Inner;
+			ret.result = CommandResult.Succeeded;
 			ret.view = new ComPortListView();
 			ret.title = RMCCommander.CommanderEnv.Strings.GetString("Form.ComPortListView.Text");
 			ret.imageIndex = 8;

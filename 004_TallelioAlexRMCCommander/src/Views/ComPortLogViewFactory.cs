@@ -37,7 +37,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 
 		public override FeatureTarget Target
 		{
-			get { return FeatureTarget.ComPort; }
+			get { return FeatureTarget.Port; }
 		}
 	}
 }

@@ -31,7 +31,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
 					if(connectDialog.ErrorMessage != null) {
 						AlexUtil.Warning(AlEnv.Frame,connectDialog.ErrorMessage);
 					}
-					return new ViewCreationResult(){result = CommandResult.Cancel};
+					return new ViewCreationResult(){result = CommandResult.Cancelled};
 				}
 			}
 			return base.CreateView (target, command_id);

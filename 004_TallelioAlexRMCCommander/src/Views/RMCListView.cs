@@ -139,7 +139,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
         #region ÉRÉìÉeÉLÉXÉgÉÅÉjÉÖÅ[
         private void ShowContextMenu(Point point) {
             //I̼ÀÞWFNgðÌ
-            FeatureTarget targetType = FeatureTarget.NONE;
+            FeatureTarget targetType = FeatureTarget.Unknown;
             ArrayList targets = new ArrayList();
 
             // A selection mixing RMC items with RMCPort items shows no menu at all; items with a
@@ -150,18 +150,18 @@ namespace Tallelio.Alex.RMCCommander.Views {
 
                 //I„à‹¾¢éWFNgÌàðr
                 if (li.Tag is RMC) {
-                    if (targetType == FeatureTarget.NONE)
-                        targetType = FeatureTarget.RMC_SINGLE;
-                    else if (targetType == FeatureTarget.RMC_SINGLE)
+                    if (targetType == FeatureTarget.Unknown)
+                        targetType = FeatureTarget.RMC;
+                    else if (targetType == FeatureTarget.RMC)
                         ;
                     else
                         //RMCƪÉŸRMCÌárÌêÍÎª
                         return;
                 }
                 else if (li.Tag is RMCPort) {
-                    if (targetType == FeatureTarget.NONE)
-                        targetType = FeatureTarget.RMCPORT_SINGLE;
-                    else if (targetType == FeatureTarget.RMCPORT_SINGLE)
+                    if (targetType == FeatureTarget.Unknown)
+                        targetType = FeatureTarget.Port;
+                    else if (targetType == FeatureTarget.Port)
                         ;
                     else
                         //ŸRMCÉPortðÞ¦Ä¢éêÍÎª
@@ -352,7 +352,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
             RMCTerminalViewFactory factory = new RMCTerminalViewFactory();
             ViewCreationResult viewEntry = factory.CreateView(rmc, null);
             // The view is added only when the factory reports OK.
-            if (viewEntry.result == CommandResult.OK) {
+            if (viewEntry.result == CommandResult.Succeeded) {
                 AlEnv.AlexContainer.AddView(viewEntry);
             }
         }
@@ -446,13 +446,13 @@ namespace Tallelio.Alex.RMCCommander.Views {
         public override void AdjustMenu(AlexObject[] target, AlMenuItem menu) {}
 
         public override FeatureTarget Target {
-            get { return FeatureTarget.ALL; }
+            get { return FeatureTarget.ViewMenu; }
         }
 
         public override ViewCreationResult CreateFirst(AlexObject target) {
             ViewCreationResult result = new ViewCreationResult();
-            result.position = ViewPosition.RIGHT_BOTTOM;
-            result.result = CommandResult.OK;
+            result.position = ViewPosition.Inner;
+            result.result = CommandResult.Succeeded;
             // Each call builds a fresh view, which subscribes itself to the RMC tree in its
             // constructor.
             result.view = new RMCListView();

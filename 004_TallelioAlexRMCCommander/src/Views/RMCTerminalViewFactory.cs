@@ -39,7 +39,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
 					}
 					// A dialog that fails or is cancelled returns Cancel and shows a warning only
 					// when the dialog reported an error.
-					return new ViewCreationResult(){result = CommandResult.Cancel};
+					return new ViewCreationResult(){result = CommandResult.Cancelled};
 				}
 			}
 			return base.CreateView (target, command_id);

@@ -30,12 +30,12 @@ namespace Tallelio.Alex.RMCCommander.Views
 		}
 
 		public override void AdjustMenu(AlexObject[] target,AlMenuItem menu){}
-		public override FeatureTarget Target { get { return FeatureTarget.Common; } }
+		public override FeatureTarget Target { get { return FeatureTarget.ViewMenu; } }
 		
 		public override ViewCreationResult CreateFirst(AlexObject target) {
 			ViewCreationResult ret = new ViewCreationResult();
-			ret.position = ViewPosition.DockingWindow;
-			ret.result = CommandResult.Sucess;
+			ret.position = ViewPosition.DockLeft;
+			ret.result = CommandResult.Succeeded;
 			ret.view = new RMCTreeViewControl(this);
 			ret.title = CommanderEnv.Strings.GetString("Form.RMCTreeView.Text");
 		
@@ -323,7 +323,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 			if(args.Button!=MouseButtons.Right) return;
 
 			//クリックした対象は？
-			FeatureTarget ft = FeatureTarget.None;
+			FeatureTarget ft = FeatureTarget.MotherTree;
 			ArrayList objList = new ArrayList();
 			// A mixed selection of controllers and ports shows no menu at all, since features
 			// target one kind only.
@@ -332,16 +332,16 @@ namespace Tallelio.Alex.RMCCommander.Views
 				// to the list.
 				if(node.Tag==null)continue;
 				if(node.Tag is RMC){
-					if(ft==FeatureTarget.None)
+					if(ft==FeatureTarget.MotherTree)
 						ft = FeatureTarget.RMC;
 					else if(ft==FeatureTarget.RMC)
 						;// ok
 					else
 						return;
 				}else if(node.Tag is RMCPort){
-					if(ft==FeatureTarget.None)
-						ft = FeatureTarget.ComPort;
-					else if(ft==FeatureTarget.ComPort)
+					if(ft==FeatureTarget.MotherTree)
+						ft = FeatureTarget.Port;
+					else if(ft==FeatureTarget.Port)
 						;
 					else
 						return;

@@ -47,9 +47,9 @@ namespace Tallelio.Alex.RMCCommander.Views {
 			// ExecDownload runs the script before the view is shown, and its result decides
 			// Execute or Error.
 			if(chart.ExecDownload()) {
-				result.result = CommandResult.Execute;
+				result.result = CommandResult.Succeeded;
 			}else {
-				result.result = CommandResult.Error;
+				result.result = CommandResult.Failed;
 			}
 			result.view = chart;
 			result.title = chart.Title;

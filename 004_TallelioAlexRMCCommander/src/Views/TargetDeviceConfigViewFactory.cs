@@ -54,9 +54,9 @@ namespace Tallelio.Alex.RMCCommander.Views {
 			ViewCreationResult result = new ViewCreationResult();
 			TargetDeviceConfigView chart = new TargetDeviceConfigView(rmc,new TargetDeviceConfigGetTask(rmc,logSrc),logSrc);
 			if(chart.ExecDownload()) {
-				result.result = CommandResult.Execute;
+				result.result = CommandResult.Succeeded;
 			}else {
-				result.result = CommandResult.Error;
+				result.result = CommandResult.Failed;
 			}
 			result.view = chart;
 			result.title = chart.Title;

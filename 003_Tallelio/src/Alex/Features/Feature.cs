@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Menus;
 using Tallelio.Alex.Features;
-using Tallelio.TerminalControl;
 
 
 namespace Tallelio.Alex.Features

@@ -2,14 +2,11 @@ using System;
 using System.Collections;
 using System.Reflection;
 using System.Windows.Forms;
-using NetUtil;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Docking;
 using Crownwood.DotNetMagic.Menus;
-using Tallelio.Alex.Sessions;
 using Tallelio.Alex.Views;
-using Tallelio.Alex.Text;
 using Tallelio.Alex.Menus;
 using Tallelio.Alex.Controls;
 using Tallelio.Alex.Objects;
@@ -180,7 +177,7 @@ namespace Tallelio.Alex.Features
 						// One view is created per target, and only results marked Send are added
 						// to the container.
 						ViewCreationResult r = ((AlViewFactory)mi.Owner).CreateView(target, mi.CommandID);
-						if(r.result == CreationResultAction.Send){
+						if(r.result == CommandResult.Succeeded){
 							AlEnv.AlexContainer.AddView(r);
 						}
 					}
