@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
+using Tallelio.Alex.Parser;
 using Tallelio.NetUtil;
 using Xunit;
 
@@ -35,6 +38,29 @@ namespace Tallelio.Tests
 			Assert.Equal(0, NetCommand.SendArp(NetOrder("10.253.0.2"), 0, mac));
 			Assert.Equal(new byte[] {0, 3, 0x45, 2, 0, 1}, mac);
 			Assert.Equal(67, NetCommand.SendArp(NetOrder("10.253.0.9"), 0, mac));
+		}
+
+		static ArrayList Parse(string csv, bool abortOnSchema)
+		{
+			ArrayList seen = new ArrayList();
+			CSVParser p = new CSVParser(new StringReader(csv));
+			p.FetchSchemaRow += delegate(object s, FetchSchemaRowEventArgs e) {
+				seen.Add(String.Join("|", e.ColumnNames));
+				if(abortOnSchema)
+					((CSVParser)s).Abort();
+			};
+			p.FetchRow += delegate(object s, FetchRowEventArgs e) { seen.Add(e.Row["name"] + "|" + e.Row["address"]); };
+			p.FetchRowError += delegate(object s, FetchRowErrorEventArgs e) { seen.Add("error"); };
+			p.Parse();
+			return seen;
+		}
+
+		[Fact]
+		public void CsvParserReadsHeaderRowsAndQuotedFieldsAndReportsMalformedRows()
+		{
+			string csv = "name, address\n\"a, \"\"b\"\"\",10.0.0.1\n\nc,10.0.0.2,extra\n\"open,10.0.0.3\nd\"x,10.0.0.4\ne,\n";
+			Assert.Equal(new object[] {"name|address", "a, \"b\"|10.0.0.1", "error", "error", "error", "e|"}, Parse(csv, false).ToArray());
+			Assert.Equal(new object[] {"name|address"}, Parse(csv, true).ToArray());
 		}
 	}
 }
