@@ -150,7 +150,7 @@ namespace Tallelio.Alex.RMCCommander {
 
 				// Address and DHCP settings are only sent to the RM1000DU4 model or software 3.5
 				// and later. A version string shorter than three characters throws here.
-				if (this.TargetRMC.Model == RMCModel.RM1000DU4 || _data.SoftwareVersion.Substring(0, 3).CompareTo("3.5") >= 0) {
+				if (this.TargetRMC.Model == RMCModel.MP1200 || _data.SoftwareVersion.Substring(0, 3).CompareTo("3.5") >= 0) {
 					// Giving priority to dhcp attribute setting.
 					// Setting concerning this attribute has the following influence.
 					//   [1] When making dhcp valid, the setting of "set no address" must carry out a last.
@@ -194,7 +194,7 @@ namespace Tallelio.Alex.RMCCommander {
 				}
 				
 				// Speed is never sent to the RM1000E model.
-				if (this.TargetRMC.Model != RMCModel.RM1000E && interfaceInfo.Speed != loadedInterfaceInfo.Speed) {
+				if (this.TargetRMC.Model != RMCModel.MP200 && interfaceInfo.Speed != loadedInterfaceInfo.Speed) {
 					if (interfaceInfo.Speed == NetworkConfigData.InterfaceInfo.InterfaceSpeed.AUTO) {
 						portCommands.Add(CommanderUtil.CreateCommand("set speed auto"));
 					}

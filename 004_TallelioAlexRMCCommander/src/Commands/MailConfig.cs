@@ -27,7 +27,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
             // Enabled only for a single RMC selection whose model supports mail.
             if(target.Length == 1 && target[0] is RMC) {
                 RMC rmc = target[0] as RMC;
-                if(rmc.Model == RMCModel.WithoutMail) {
+                if(rmc.Model == RMCModel.Unknown) {
                     menu.Enabled = false;
                     return;
                 }

@@ -114,11 +114,11 @@ namespace Tallelio.Alex.RMCCommander.Commands
             int numOfPorts = 0;
             // Any model other than the three checked here leaves numOfPorts at 0, so the port list
             // opens empty.
-            if (_rmc.Model == RMCModel.SingleMail)
+            if (_rmc.Model == RMCModel.MP200)
             {
                 numOfPorts = 8;
             }
-            else if (_rmc.Model == RMCModel.MultiMail)
+            else if (_rmc.Model == RMCModel.MP1200)
             {
                 numOfPorts = 16;
             }

@@ -101,11 +101,11 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// This matches the port number 0 set above, so the status target and the checked
 			// button agree from the start.
 			_rbPortEth0.Checked = true;
-			if(_rmc.Model == RMCModel.RMC_M2){
+			if(_rmc.Model == RMCModel.MP200){
 				_rbPortEth1.Enabled = false;	// ETH1はBypass専用。設定画面は使えない。
-			} else if(_rmc.Model == RMCModel.IPS_MONITOR_SC){
+			} else if(_rmc.Model == RMCModel.MP1200){
 				_rbPortEth1.Enabled = true;
-			} else if(_rmc.Model == RMCModel.RMC500){
+			} else if(_rmc.Model == RMCModel.Unknown){
 				_rbPortEth1.Enabled = false;   // 無い方が自然
 			}
 		}
@@ -1510,7 +1510,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			}
 
 			// ソフトウェアバージョンが 3.5 未満の場合、インタフェース情報は更新できない旨を通知
-			if(_rmc.Model != RMCModel.RESCUE_IPS_MONITOR && _data.SoftwareVersion.Substring(0,3).CompareTo("3.5") < 0){
+			if(_rmc.Model != RMCModel.MP1200 && _data.SoftwareVersion.Substring(0,3).CompareTo("3.5") < 0){
 				CommanderUtil.Information(this,"Message.NetworkConfigDialog.CannotUpdateDHCPandIPaddress",
 											new string[]{_data.SoftwareVersion});
 			}

@@ -65,8 +65,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
 								// for the user to enter later.
 								conParam.HostName = "";
 								conParam.Port = 22;
-								conParam.Method = AlexConnectionParam.ConnectionMethod.SSH;
-								conParam.AuthType = AlexConnectionParam.SSHAuthType.PASSWORD;
+								conParam.Method = AlexConnectionParam.ConnectionMethod.SSH2;
+								conParam.AuthType = AlexConnectionParam.SSHAuthType.Password;
 								conParam.LoginAccount = "rmc";	// ダミー
 								conParam.Password = "";	// 後でユーザに入力してもらう
 								conParam.EnablePassword = "";

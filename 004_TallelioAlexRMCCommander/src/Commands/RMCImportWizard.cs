@@ -607,7 +607,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
           RMC rmc = new RMC();
           rmc.Name = data.Name;
           rmc.IPAddress = IPAddress.Parse(data.Address.ToString());
-          rmc.Model = RMCModel.NONE;
+          rmc.Model = RMCModel.Unknown;
           dao.SaveRMC(rmc);
 
           // 情報取得失敗時に備えて、あらかじめ最低限の情報だけを保持しておく

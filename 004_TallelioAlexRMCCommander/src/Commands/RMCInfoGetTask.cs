@@ -311,7 +311,7 @@ namespace Tallelio.Alex.RMCCommander.Commands{
 			if(_targetPortInfo != null){
 				// The modem setting applies only to port 2 on the _3500_W3R model; on any other
 				// port or model the line changes nothing.
-				if(_targetPortInfo.PortNumber == 2 && TargetRMC.Model == RMCModel._3500_W3R){
+				if(_targetPortInfo.PortNumber == 2 && TargetRMC.Model == RMCModel.MP200){
 					_targetPortInfo.UseType = UseType.Modem;
 				}
 			}
@@ -322,8 +322,8 @@ namespace Tallelio.Alex.RMCCommander.Commands{
 			if(_targetPortInfo != null){
 				// Under the same port 2 and _3500_W3R condition, an exec line marks the port as a
 				// console, overriding a modem setting that came earlier.
-				if(_targetPortInfo.PortNumber == 2 && TargetRMC.Model == RMCModel._3500_W3R){
-					_targetPortInfo.UseType = UseType.Console;
+				if(_targetPortInfo.PortNumber == 2 && TargetRMC.Model == RMCModel.MP200){
+					_targetPortInfo.UseType = UseType.SerialConsole;
 				}
 			}
 		}

@@ -84,7 +84,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			/// <summary>
 			/// Defaults to NORMAL, so ports not marked modem or exec by the device stay NORMAL.
 			/// </summary>
-			private UseType _useType = UseType.NORMAL;
+			private UseType _useType = UseType.DeviceConnection;
 			public UseType UseType{
 				get{ return _useType; }
 				set{ _useType = value; }
@@ -129,14 +129,14 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			switch(parity){
 				// __NC maps to "none", so a port read as __NC that gets edited is written as
 				// "none".
-				case Parity.__NC:
-				case Parity.NONE:
+				case Parity.Unknown:
+				case Parity.None:
 					ret = "none";
 					break;
-				case Parity.ODD:
+				case Parity.Odd:
 					ret = "odd";
 					break;
-				case Parity.EVEN:
+				case Parity.Even:
 					ret = "even";
 					break;
 			}
@@ -145,30 +145,30 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 		public static Parity StringToParity(string parity){
 			if(parity=="none"){
-				return Parity.NONE;
+				return Parity.None;
 			}
 			else if(parity=="odd"){
-				return Parity.ODD;
+				return Parity.Odd;
 			}
 			else if(parity=="even"){
-				return Parity.EVEN;
+				return Parity.Even;
 			}
 			// Any unrecognised text maps to __NC rather than throwing.
-			return Parity.__NC;
+			return Parity.Unknown;
 		}
 
 		public static string FlowControlToString(FlowControl flowControl){
 			string ret = null;
 			switch(flowControl){
 				// __NC is written as "none", like NONE.
-				case FlowControl.__NC:
-				case FlowControl.NONE:
+				case FlowControl.Unknown:
+				case FlowControl.None:
 					ret = "none";
 					break;
-				case FlowControl.SOFTWARE:
+				case FlowControl.Software:
 					ret = "software";
 					break;
-				case FlowControl.HARDWARE:
+				case FlowControl.Hardware:
 					ret = "hardware";
 					break;
 			}
@@ -177,15 +177,15 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 		public static FlowControl StringToFlowControl(string flowControl){
 			if(flowControl=="none"){
-				return FlowControl.NONE;
+				return FlowControl.None;
 			}
 			else if(flowControl=="hardware"){
-				return FlowControl.HARDWARE;
+				return FlowControl.Hardware;
 			}
 			else if(flowControl=="software"){
-				return FlowControl.SOFTWARE;
+				return FlowControl.Software;
 			}
-			return FlowControl.__NC;
+			return FlowControl.Unknown;
 		}
 	}
 }

@@ -617,7 +617,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				_grpComPort.Text = CommanderEnv.Strings.GetString("Form.SerialConfigDialog._grpComPort", portNumber);
 				_grpComPort.Enabled = true;
 				// The use-type radio buttons apply only to port 2 of an RMCMP200.
-				if(_rmc.Model == RMCModel.RMCMP200 && portNumber == 2)
+				if(_rmc.Model == RMCModel.MP200 && portNumber == 2)
 					_grpCom2.Enabled = true;
 				else
 					_grpCom2.Enabled = false;
@@ -653,10 +653,10 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// Any other UseType leaves the radio buttons as they were.
 			switch(info.UseType)
 			{
-				case UseType.Device:
+				case UseType.DeviceConnection:
 					_rbDevice.Checked = true;
 					break;
-				case UseType.Console:
+				case UseType.SerialConsole:
 					_rbConsole.Checked = true;
 					break;
 				case UseType.Modem:
@@ -683,7 +683,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				string.Format("{0} bit", 1));
 			// On an RMCMP200, only port 2 defaults to console use. Other ports leave the radio
 			// buttons as they are. All other models use device.
-			if(_rmc.Model == RMCModel.RMCMP200)
+			if(_rmc.Model == RMCModel.MP200)
 			{
 				if(_currentListViewItem != null && _currentListViewItem.PortInfo.PortNumber == 2)
 					_rbConsole.Checked = true;
@@ -714,17 +714,17 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			valueStr = _cbStopBit.SelectedItem.ToString();
 			info.StopBit = int.Parse(valueStr.Substring(0, 1));
 			// Models other than RMCMP200 always store device use.
-			if(_rmc.Model == RMCModel.RMCMP200)
+			if(_rmc.Model == RMCModel.MP200)
 			{
 				if(_rbDevice.Checked)
-					info.UseType = UseType.Device;
+					info.UseType = UseType.DeviceConnection;
 				else if(_rbConsole.Checked)
-					info.UseType = UseType.Console;
+					info.UseType = UseType.SerialConsole;
 				else if(_rbModem.Checked)
 					info.UseType = UseType.Modem;
 			}
 			else
-				info.UseType = UseType.Device;
+				info.UseType = UseType.DeviceConnection;
 
 			// The item gets a new PortInfo instead of changing the old one. _data.Ports therefore
 			// keeps the loaded values until OK, and Reset reads them from there.
@@ -866,12 +866,12 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 				switch(this._info.UseType)
 				{
-					case UseType.Device:
+					case UseType.DeviceConnection:
 						// The port column marks console use with [E] and modem use with [M].
 						// Device use and unknown values show the plain port name.
 						this.SubItems[0].Text = string.Format("COM{0}", _info.PortNumber);
 						break;
-					case UseType.Console:
+					case UseType.SerialConsole:
 						this.SubItems[0].Text = string.Format("COM{0}[E]", _info.PortNumber);
 						break;
 					case UseType.Modem:

@@ -167,18 +167,18 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// ignored and UseType stays NORMAL.
 			if( _targetPortInfo!=null && 
 				_targetPortInfo.PortNumber == 2 &&
-				TargetRMC.Model==RMCModel.RM2)
+				TargetRMC.Model==RMCModel.MP200)
 			{
-				_targetPortInfo.UseType = UseType.MODEM;
+				_targetPortInfo.UseType = UseType.Modem;
 			}
 		}
 
 		private void PHExec(string value){
 			if( _targetPortInfo!=null && 
 				_targetPortInfo.PortNumber == 2 &&
-				TargetRMC.Model==RMCModel.RM2)
+				TargetRMC.Model==RMCModel.MP200)
 			{
-				_targetPortInfo.UseType = UseType.EXEC;
+				_targetPortInfo.UseType = UseType.SerialConsole;
 			}
 		}
 

@@ -73,18 +73,18 @@ namespace Tallelio.Alex.RMCCommander.Commands
 					tmp.Add(CommanderUtil.CreateCommand("set stopbits {0}", p.StopBit));
 				}
 
-				if(TargetRMC.Model == RMCModel.RM2)
+				if(TargetRMC.Model == RMCModel.MP200)
 				{
 					// Going back to NORMAL must undo the previous use explicitly; a move between
 					// EXEC and MODEM sends only the new use.
 					if(p.UseType != lp.UseType){
-						if(p.UseType == UseType.NORMAL && lp.UseType == UseType.EXEC){
+						if(p.UseType == UseType.DeviceConnection && lp.UseType == UseType.SerialConsole){
 							tmp.Add(CommanderUtil.CreateCommand("set no exec"));
-						}else if(p.UseType == UseType.NORMAL && lp.UseType == UseType.MODEM){
+						}else if(p.UseType == UseType.DeviceConnection && lp.UseType == UseType.Modem){
 							tmp.Add(CommanderUtil.CreateCommand("set no modem"));
-						}else if(p.UseType == UseType.EXEC){
+						}else if(p.UseType == UseType.SerialConsole){
 							tmp.Add(CommanderUtil.CreateCommand("set exec"));
-						}else if(p.UseType == UseType.MODEM){
+						}else if(p.UseType == UseType.Modem){
 							tmp.Add(CommanderUtil.CreateCommand("set modem"));
 						}
 					}

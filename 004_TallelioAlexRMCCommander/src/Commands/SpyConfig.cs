@@ -32,7 +32,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
             // Enabled only for a single RMC selection that is not an RMC_9100.
             if(target.Length == 1 && target[0] is RMC) {
                 RMC rmc = target[0] as RMC;
-                if(rmc.Model == RMCModel.RMC_9100) {
+                if(rmc.Model == RMCModel.Unknown) {
                     menu.Enabled = false;
                 } else {
                     menu.Enabled = true;

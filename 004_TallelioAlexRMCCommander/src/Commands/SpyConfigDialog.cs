@@ -221,15 +221,15 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// to the device.
 			switch(_rmc.Model)
 			{
-				case RMCModel.RMC104 :	// RMC104
+				case RMCModel.MP200 :	// RMC104
 					targetChannelNumber = 2;
 					mailChannelNumber = 8;
 					break;
-				case RMCModel.RMC108 :	// RMC108
+				case RMCModel.MP1200 :	// RMC108
 					targetChannelNumber = 12;
 					mailChannelNumber = 16;
 					break;
-				case RMCModel.UNKNOWN :
+				case RMCModel.Unknown :
 					CommanderUtil.Warning(AlEnv.Frame,
 						"Message.SpyConfigDialog.UnknownRMCModel");
 					return DialogResult.Cancel;

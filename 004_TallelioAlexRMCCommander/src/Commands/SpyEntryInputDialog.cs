@@ -68,11 +68,11 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// slots, so validation never lets OK through.
 			switch (_rmc.Model)
 			{
-				case RMCModel.RMC1:
+				case RMCModel.MP200:
 					numberOfTargets = 2;
 					numberOfMails = 8;
 					break;
-				case RMCModel.RMC2:
+				case RMCModel.MP1200:
 					numberOfTargets = 12;
 					numberOfMails = 16;
 					break;

@@ -299,13 +299,13 @@ namespace Tallelio.Alex.RMCCommander.Commands
             int nRMCModel = 0;                    // ModelIndex
 
             RMCModel rmcModel = _rmc.Model;
-            if (rmcModel == RMCModel.RMC2520)
+            if (rmcModel == RMCModel.MP200)
             {
-                nRMCModel = (int)RMCModel.RMC2520;
+                nRMCModel = (int)RMCModel.MP200;
             }
-            else if (rmcModel == RMCModel.RMC3700)
+            else if (rmcModel == RMCModel.MP1200)
             {
-                nRMCModel = (int)RMCModel.RMC3700;
+                nRMCModel = (int)RMCModel.MP1200;
             }
             else if (rmcModel == RMCModel.Unknown)
             {

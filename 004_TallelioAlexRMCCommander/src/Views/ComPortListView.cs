@@ -216,7 +216,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 		void OpenTerminal(RMCPort port) {
 			// Ports used as modem or console are skipped silently, with no terminal and no
 			// message.
-			if(port.UseType == UseType.MODEM || port.UseType == UseType.CONSOLE) return;
+			if(port.UseType == UseType.Modem || port.UseType == UseType.SerialConsole) return;
 			SyncConnectDialog dlg = new SyncConnectDialog(port.Parent);
 			// A cancelled or failed connect both land in the warning branch, showing whatever
 			// ErrorMessage holds.
@@ -417,8 +417,8 @@ namespace Tallelio.Alex.RMCCommander.Views
 				// A -1 speed, stop bit or size means unknown and shows as an empty cell, not "-1
 				// bps".
 				lvi.SubItems.Add(port.Speed==-1?"":string.Format("{0} bps",port.Speed));
-				lvi.SubItems.Add(port.Parity==Parity.UNKNOWN?"":port.Parity.ToString());
-				lvi.SubItems.Add(port.FlowControl==FlowControl.UNKNOWN?"":port.FlowControl.ToString());
+				lvi.SubItems.Add(port.Parity==Parity.Unknown?"":port.Parity.ToString());
+				lvi.SubItems.Add(port.FlowControl==FlowControl.Unknown?"":port.FlowControl.ToString());
 				lvi.SubItems.Add(port.StopBit==-1?"":string.Format("{0} bit",port.StopBit));
 				lvi.SubItems.Add(port.CSize==-1?"":string.Format("{0} bit",port.CSize));
 				lvi.SubItems.Add(UseTypeToString(port.UseType));
@@ -431,9 +431,9 @@ namespace Tallelio.Alex.RMCCommander.Views
 			}
 
 			private string UseTypeToString(UseType useType) {
-				if(useType == UseType.CONSOLE) return "Console";
-				else if(useType == UseType.MODEM) return "Modem";
-				else if(useType == UseType.DEVICE) return "Device";
+				if(useType == UseType.SerialConsole) return "Console";
+				else if(useType == UseType.Modem) return "Modem";
+				else if(useType == UseType.DeviceConnection) return "Device";
 				else return "";
 			}
 		}

@@ -43,7 +43,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
 			if( target.Length == 1 ){
 				RMCPort port = (target[0] as RMCPort);	
 				// Enabled only for one port whose UseType is neither None nor Ready.
-				if( port != null && port.UseType != UseType.None && port.UseType != UseType.Ready ) {
+				if( port != null && port.UseType != UseType.Modem && port.UseType != UseType.SerialConsole ) {
 					menu.Enabled = true;
 				} else {
 					menu.Enabled = false;

@@ -23,7 +23,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
 					}else if(caption=="Hardware model") {
 						// Any model text holding "M2" counts as M2_ST; anything else, even unknown
 						// text, becomes M3_SAT_R.
-						_model=(line.Substring(index+1).IndexOf("M2")!=-1 ? RMCModel.MODEL_M2_ST : RMCModel.MODEL_M3_SAT_R);
+						_model=(line.Substring(index+1).IndexOf("M2")!=-1 ? RMCModel.MP200 : RMCModel.MP1200);
 					}else if(caption=="MAC address") {
 						// Reads exactly 17 characters starting two past the colon, taking one
 						// separator space; a shorter value throws.

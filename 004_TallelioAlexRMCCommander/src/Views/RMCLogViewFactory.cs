@@ -55,7 +55,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 			menu.MenuCommands.Add(item2);
 
 			// The MR345RM model has no mail log, so that item is greyed out.
-			if(rmc.Model==RMCModel.MR345RM){	//このモデルだけはメール送れないなー
+			if(rmc.Model==RMCModel.Unknown){	//このモデルだけはメール送れないなー
 				item2.Enabled = false;
 			}else{
 				item2.Enabled = true;

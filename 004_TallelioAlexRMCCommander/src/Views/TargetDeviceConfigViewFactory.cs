@@ -32,7 +32,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
                 // This assumes the port's parent is always an RMC; any other parent makes the
                 // model check throw.
                 RMC rmc = port.Parent as RMC;
-                if (rmc.Model == RMCModel.OSAWA_HSC150) {
+                if (rmc.Model == RMCModel.Unknown) {
                     menu.Enabled = false;
                 } else {
 				    menu.Enabled = true;
