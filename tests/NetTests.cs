@@ -3,6 +3,9 @@ using System.Collections;
 using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Threading;
+using Tallelio.Alex.Net;
+using Tallelio.Alex.Objects;
 using Tallelio.Alex.Parser;
 using Tallelio.NetUtil;
 using Xunit;
@@ -38,6 +41,24 @@ namespace Tallelio.Tests
 			Assert.Equal(0, NetCommand.SendArp(NetOrder("10.253.0.2"), 0, mac));
 			Assert.Equal(new byte[] {0, 3, 0x45, 2, 0, 1}, mac);
 			Assert.Equal(67, NetCommand.SendArp(NetOrder("10.253.0.9"), 0, mac));
+		}
+
+		[Fact, Trait("Category", "Netns")]
+		public void DetectorFindsTheRMCOnTheSegment()
+		{
+			SynchronizationContext.SetSynchronizationContext(null); // events then come in order, on the detector's threads
+			RMCDetector d = new RMCDetector(5, 50);
+			Assert.Equal("10.253.0.1 - 10.253.0.14", d.FirstAddress + " - " + d.LastAddress);
+			ArrayList found = new ArrayList();
+			int percent = 0;
+			ManualResetEvent finished = new ManualResetEvent(false);
+			d.Detect += delegate(object s, DetectEventArgs e) { lock(found) found.Add(e.Address + " " + e.MAC + " " + e.MAC.GetRMCModel()); };
+			d.Progress += delegate(object s, DetectProgressEventArgs e) { percent = e.Percent; };
+			d.Finish += delegate { finished.Set(); };
+			d.AsyncExecute();
+			Assert.True(finished.WaitOne(10000));
+			Assert.Equal(new object[] {"10.253.0.2 00:03:45:02:00:01 " + RMCModel.MP1200}, found.ToArray());
+			Assert.Equal(100, percent);
 		}
 
 		static ArrayList Parse(string csv, bool abortOnSchema)

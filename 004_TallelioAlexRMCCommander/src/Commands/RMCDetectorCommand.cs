@@ -28,12 +28,13 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		public override FeatureTarget Target{ get{return FeatureTarget.MotherTree;}}
 
 		/// <summary>
-		/// Major version 6 refuses the command and shows a warning before the detection dialog
-		/// opens.
+		/// Windows Vista (NT 6.0) refuses the command and shows a warning before the detection
+		/// dialog opens.
 		/// </summary>
 		public override CommandResult Exec( AlexObject[] target, string command_id )
 		{
-			if(Environment.OSVersion.Version.Major == 6)
+			OperatingSystem os = Environment.OSVersion;
+			if(os.Platform == PlatformID.Win32NT && os.Version.Major == 6 && os.Version.Minor == 0)
 			{
 				CommanderUtil.Warning(AlEnv.Frame, "Message.RMCDetectorDialog.FeatureNotAvailableOnVista");
 				return CommandResult.Cancelled;
