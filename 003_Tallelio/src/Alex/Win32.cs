@@ -1,18 +1,15 @@
 using System;
-using System.Collections;
 using System.Reflection;
 using System.Windows.Forms;
 
 namespace Tallelio.Alex
 {
 	/// <summary>
-	/// The few user32/gdi32 calls the program makes, done in managed code (those DLLs do not exist
-	/// under Mono).
+	/// SendMessage done in managed code (user32 does not exist under Mono).
 	/// </summary>
 	public static class Win32
 	{
 		private static readonly MethodInfo _wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
-		private static Hashtable _selected = Hashtable.Synchronized(new Hashtable());
 
 		/// <summary>
 		/// Delivers the message synchronously to the window's WndProc on the thread that owns it.
@@ -29,30 +26,6 @@ namespace Tallelio.Alex
 			else
 				call();
 			return ((Message)args[0]).Result;
-		}
-
-		/// <summary>
-		/// Remembers the object (a font handle) selected into hdc; returns the previous one.
-		/// </summary>
-		public static IntPtr SelectObject(IntPtr hdc, IntPtr hgdiobj)
-		{
-			object prev = _selected[hdc];
-			_selected[hdc] = hgdiobj;
-			return prev == null ? IntPtr.Zero : (IntPtr)prev;
-		}
-
-		internal static IntPtr SelectedObject(IntPtr hdc)
-		{
-			object o = _selected[hdc];
-			return o == null ? IntPtr.Zero : (IntPtr)o;
-		}
-
-		/// <summary>
-		/// Text drawn here is always transparent, so the mode only needs to be acknowledged.
-		/// </summary>
-		public static int SetBkMode(IntPtr hdc, int mode)
-		{
-			return 1;
 		}
 	}
 }
