@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-using Tallelio.Alex.Objects;
 using Tallelio.Alex.Views;
 
 namespace Tallelio.Alex.Features {
