@@ -4,3 +4,4 @@ using System.Reflection;
 [assembly: AssemblyProduct("RMC Commander")]
 [assembly: AssemblyCompany("Tallelio")]
 [assembly: AssemblyVersion("1.0.0.0")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("RMCCommander.Tests")]
