@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Tallelio.Alex.Objects;
 using Tallelio.Guevara;
 using Tallelio.Guevara.Communication;
-using Tallelio.SSHC;
 using VaraTerm;
 
 namespace Tallelio.Alex.Connection

@@ -1,8 +1,5 @@
 using System.Windows.Forms;
 
-using Tallelio.Granados;
-using Tallelio.Alex.DB;
-using Tallelio.Alex.UI;
 using Tallelio.Alex.Objects;
 using Tallelio.Guevara;
 using System.Net.Sockets;

@@ -518,7 +518,7 @@ namespace Tallelio.Alex.Scripting
 			switch(nl) {
 				case VaraTerm.NewLine.CR: return "\r";
 				case VaraTerm.NewLine.LF: return "\n";
-				case VaraTerm.NewLine.CR_LF: return "\r\n";
+				case VaraTerm.NewLine.CRLF: return "\r\n";
 				// Any other NewLine value throws here.
 				default : throw new ArgumentException();
 			}

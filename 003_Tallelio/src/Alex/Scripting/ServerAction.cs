@@ -1,8 +1,5 @@
 using System.Windows.Forms;
 
-using Tallelio.Compression;
-using Tallelio.Granados;
-using Tallelio.Alex.UI;
 using Tallelio.Alex.Objects;
 
 namespace Tallelio.Alex.Scripting

@@ -13,6 +13,7 @@ namespace Tallelio.Guevara.Communication
 		private ShellStream _stream;
 		private ManualResetEvent _closed = new ManualResetEvent(false);
 		private int _closing;
+		private bool _eof;
 
 		/// <summary>Connects, authenticates (password and keyboard-interactive) and opens a vt100 shell.</summary>
 		internal SSHTerminalConnection(TCPTerminalParam param, string password, HostKeyCheckCallback keycheck, SocketWithTimeout owner) : base(param) {
@@ -48,15 +49,16 @@ namespace Tallelio.Guevara.Communication
 		}
 
 		protected internal override int Read(byte[] buffer) {
-			return _stream.Read(buffer, 0, buffer.Length);
+			int n = _stream.Read(buffer, 0, buffer.Length);
+			_eof = n==0;
+			return n;
 		}
 
 		public override void Close() {
 			if(Interlocked.Exchange(ref _closing, 1)!=0) return;
 			try {
-				_client.Disconnect();
-				// Disposing the stream while the channel is still closing can deadlock (DESIGN.md).
-				_closed.WaitOne(3000);
+				// Disposing the stream while the server closes the channel can deadlock (DESIGN.md).
+				if(_eof) _closed.WaitOne(3000);
 				_stream.Dispose();
 				_client.Dispose();
 			}
