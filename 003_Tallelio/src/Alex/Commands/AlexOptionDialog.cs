@@ -99,6 +99,7 @@ namespace Tallelio.Alex.Commands
             // 
             // _btnOK
             // 
+            this._btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this._btnOK.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this._btnOK.Location = new System.Drawing.Point(168, 69);
             this._btnOK.Name = "_btnOK";
