@@ -1,8 +1,16 @@
 using System;
+using System.Collections;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Tallelio.Alex;
 using Tallelio.Alex.Container;
+using Tallelio.Alex.Data;
+using Tallelio.Alex.Features;
+using Tallelio.Alex.RMCCommander;
 using Tallelio.Alex.Resources;
 using Xunit;
 
@@ -42,6 +50,60 @@ namespace Tallelio.Tests
 			Assert.Equal(5, t.Msg);
 			Assert.Equal(Thread.CurrentThread.ManagedThreadId, t.Thread);
 			t.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// A first start as Entry makes it, on a data folder of its own (AlexDB is static, so it runs in
+	/// the AlexDB collection and points AlexDB back at the fixture's database afterwards).
+	/// </summary>
+	[Collection("AlexDB")]
+	public class CoreEnvTests : IAlEnvInitializeEventListener
+	{
+		AlexDBFixture _db;
+		ArrayList _messages = new ArrayList();
+		public CoreEnvTests(AlexDBFixture db) { _db = db; }
+		public void OnNotifyStatusMessage(string message) { _messages.Add(message); }
+
+		[Fact]
+		public void FirstStartOnAnEmptyDataFolderThenOptionsRoundTrip()
+		{
+			string home = Path.Combine(Path.GetTempPath(), "core-" + Guid.NewGuid().ToString("N"));
+			string oldHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+			CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+			try{
+				AlEnv.Init(this);
+				Assert.True(File.Exists(Path.Combine(home, "RMCCommander/rmcc.fdb")));
+				Assert.Equal("Opening the database...", _messages[0]);
+				Assert.Empty(AlEnv.RMCTree.Children);
+				AlEnv.LoadAssembly(typeof(AlEnv).Assembly);
+				AlEnv.LoadAssembly(typeof(CommanderEnv).Assembly);
+				System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+				foreach(AlFeature f in AlEnv.Features)
+					names.Add(f.GetType().Name);
+				Assert.Contains("AlexOptionDialogCommand", names);
+
+				AlEnv.LoadConfiguration();
+				ContainerEnv.AttachAlOptions(AlEnv.Options);
+				Assert.Equal(new Rectangle(0, 0, 640, 480), ContainerEnv.Options.FramePosition);
+				Assert.True(ContainerEnv.Options.ShowRMCListView);
+				ContainerEnv.Options.FramePosition = new Rectangle(10, 20, 800, 600);
+				ContainerEnv.Options.ShowRMCListView = false;
+				AlEnv.Language = "Japanese";
+				AlEnv.SaveState();
+				ContainerEnv.Options.ShowRMCListView = true;
+				AlEnv.LoadConfiguration();
+				Assert.Equal(new Rectangle(10, 20, 800, 600), ContainerEnv.Options.FramePosition);
+				Assert.False(ContainerEnv.Options.ShowRMCListView);
+				Assert.Equal("japanese", AlEnv.Language);
+				Assert.Equal("ja-JP", Thread.CurrentThread.CurrentUICulture.Name);
+			}
+			finally{
+				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldHome);
+				Thread.CurrentThread.CurrentUICulture = culture;
+				AlexDB.InitializeDatabase(_db.Dir);
+			}
 		}
 	}
 }

@@ -19,7 +19,6 @@ namespace Tallelio.Alex
 	public static class AlEnv
 	{
 		private static FeatureCollection _features;
-		private static AlConnectionManager _connectionManager;
 		private static AlOptions _options;
 		private static AlImageList _imageList;
 		private static RMCTree _rmcTree;
@@ -37,7 +36,6 @@ namespace Tallelio.Alex
 			Directory.CreateDirectory(path);
 			AlexDB.InitializeDatabase(path);
 			_features = new FeatureCollection();
-			_connectionManager = new AlConnectionManager();
 			_options = new AlOptions();
 			_imageList = new AlImageList();
 			_rmcTree = new RMCTree();
@@ -82,7 +80,6 @@ namespace Tallelio.Alex
 			finally{
 				session.Close();
 			}
-			_connectionManager.Clear();
 		}
 
 		public static void ReloadStringResource()
@@ -124,7 +121,6 @@ namespace Tallelio.Alex
 		}
 
 		public static FeatureCollection Features { get { return _features; } }
-		public static AlConnectionManager ConnectionManager { get { return _connectionManager; } }
 		public static AlOptions Options { get { return _options; } }
 		public static AlImageList ImageList { get { return _imageList; } }
 		public static RMCTree RMCTree { get { return _rmcTree; } }
