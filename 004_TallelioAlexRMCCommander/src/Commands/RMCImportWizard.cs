@@ -44,6 +44,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
     /// </summary>
     private System.ComponentModel.IContainer components = null;
     private ArrayList _importDataList = null;
+    private int _badRows;
 
     public RMCImportWizard() {
       //
@@ -527,6 +528,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
       // The list is recreated on every Next, so re-reading a file replaces the earlier rows
       // instead of appending.
       this._importDataList = new ArrayList();
+      this._badRows = 0;
 
       // CSV ファイルの読み込み処理
       TextReader reader = null;
@@ -543,6 +545,8 @@ namespace Tallelio.Alex.RMCCommander.Commands {
           reader.Close();
       }
 
+      if(this._badRows > 0)
+        CommanderUtil.Warning(this, "Form.RMCImport.BadRows", this._badRows);
       if(this._importDataList.Count == 0) {
         CommanderUtil.Warning(this, "Form.RMCImport.NoValidData");
         e.Cancel = true;
@@ -760,7 +764,8 @@ namespace Tallelio.Alex.RMCCommander.Commands {
 
     /// <summary>
     /// A row whose fields are missing, not strings, or hold an unparsable address is skipped
-    /// without a message. Duplicate rows are not filtered, and each becomes its own entry.
+    /// and counted, like a malformed row, in the warning after the parse. Duplicate rows are
+    /// not filtered, and each becomes its own entry.
     /// </summary>
     private void parser_FetchRow(object sender, FetchRowEventArgs e) {
       try {
@@ -775,10 +780,12 @@ namespace Tallelio.Alex.RMCCommander.Commands {
         this._importDataList.Add(data);
       }catch(Exception) {
         // 形式が間違っている行は取り込まない
+        this._badRows++;
       }
     }
 
     private void parser_FetchRowError(object sender, FetchRowErrorEventArgs e) {
+      this._badRows++;
     }
 
     /// <summary>
