@@ -6,6 +6,7 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all RMC_DEVICE=${RMC_DEVICE:-127.0.0.1} RMC_DEVICE2=${RMC_DEVICE2:-127.0.0.2}
 dotnet build RMCCommander.sln
 dotnet build stubs/RmcDevice/RmcDevice.csproj
+exec 9>/tmp/rmc-device-$RMC_DEVICE.lock; flock 9   # one run at a time on these addresses
 dotnet stubs/RmcDevice/bin/Debug/net10.0/RmcDevice.dll --address $RMC_DEVICE --address $RMC_DEVICE2 > device.log 2>&1 &
 device=$!
 trap 'kill $device; stubs/iphlpapi/netns.sh down $$' EXIT
