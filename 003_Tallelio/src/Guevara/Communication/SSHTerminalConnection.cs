@@ -40,12 +40,13 @@ namespace Tallelio.Guevara.Communication
 		}
 
 		protected override void Write(byte[] data) {
+			if(_closing!=0) return; // keys typed into a pane after the session ended
 			_stream.Write(data, 0, data.Length);
 			_stream.Flush();
 		}
 
 		protected override void ResizePty(int cols, int rows) {
-			_stream.ChangeWindowSize((uint)cols, (uint)rows, 0, 0);
+			if(_closing==0) _stream.ChangeWindowSize((uint)cols, (uint)rows, 0, 0);
 		}
 
 		protected internal override int Read(byte[] buffer) {
