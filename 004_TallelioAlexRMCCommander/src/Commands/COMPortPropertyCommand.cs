@@ -5,30 +5,16 @@ using System.Text;
 using Crownwood.DotNetMagic.Docking;
 
 using Tallelio;
-using Tallelio.Toolkit;
-using Tallelio.Toolkit.MagicDock;
-using Tallelio.Toolkit.FormUtil;
 
-using Tallelio.Granados;
-using Tallelio.TerminalEmulator;
 using Tallelio.Guevara;
 
 
 using Tallelio.Alex;
-using Tallelio.Alex.Common;
 using Tallelio.Alex.Data;
-using Tallelio.Alex.Data.Transport;
-using Tallelio.Alex.Docks;
 using Tallelio.Alex.Features;
 using Tallelio.Alex.Menus;
-using Tallelio.Alex.MDIForm;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Resources;
-using Tallelio.Alex.Scanner;
-using Tallelio.Alex.Dialogs;
-using Tallelio.SSHC;
-using Tallelio.SSHCV2;
-using Tallelio.PKI;   
 
 namespace Tallelio.Alex.RMCCommander.Commands {
 	/// <summary>

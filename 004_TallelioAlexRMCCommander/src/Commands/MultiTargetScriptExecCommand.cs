@@ -1,11 +1,6 @@
 using Tallelio.Alex.Features;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Menus;
-using Tallelio.Alex.Toolkit;
-using Tallelio.Alex.Forms;
-using Tallelio.Granados;
-using Tallelio.TermCore;
-using Tallelio.Toolkit;
 
 namespace Tallelio.Alex.RMCCommander.Commands
 {

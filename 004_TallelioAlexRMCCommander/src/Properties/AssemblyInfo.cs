@@ -5,3 +5,6 @@ using System.Reflection;
 [assembly: AssemblyCompany("Tallelio")]
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("RMCCommander.Tests")]
+[assembly: Tallelio.Alex.Features.Feature(typeof(Tallelio.Alex.RMCCommander.Commands.ComPortPropertyCommand))]
+[assembly: Tallelio.Alex.Features.Feature(typeof(Tallelio.Alex.RMCCommander.Commands.ForceDisconnectCommand))]
+[assembly: Tallelio.Alex.Features.Feature(typeof(Tallelio.Alex.RMCCommander.Commands.MultiTargetScriptExecCommand))]
