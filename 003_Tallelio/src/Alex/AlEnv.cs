@@ -19,6 +19,7 @@ namespace Tallelio.Alex
 	public static class AlEnv
 	{
 		private static FeatureCollection _features;
+		private static AlConnectionManager _connectionManager = new AlConnectionManager();
 		private static AlOptions _options;
 		private static AlImageList _imageList;
 		private static RMCTree _rmcTree;
@@ -121,6 +122,7 @@ namespace Tallelio.Alex
 		}
 
 		public static FeatureCollection Features { get { return _features; } }
+		public static AlConnectionManager ConnectionManager { get { return _connectionManager; } }
 		public static AlOptions Options { get { return _options; } }
 		public static AlImageList ImageList { get { return _imageList; } }
 		public static RMCTree RMCTree { get { return _rmcTree; } }
