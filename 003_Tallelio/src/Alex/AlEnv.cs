@@ -81,6 +81,7 @@ namespace Tallelio.Alex
 			finally{
 				session.Close();
 			}
+			_connectionManager.Clear();
 		}
 
 		public static void ReloadStringResource()
