@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;
+using Tallelio.Alex;
 using Tallelio.Alex.Connection;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Scripting;
@@ -70,11 +71,14 @@ public class ScriptEngineTests
 		return attr==null ? c : c.AddAttribute(attr);
 	}
 
-	static Host Run(ConnectionTag tag, string enablePass, ScriptCommand last, bool wait = true) {
-		tag.Connection.Resize(256, 25);
-		AlConnection con = new AlConnection(new RMC(), tag);
+	static AlConnection Fake(FakeDevice dev) {
+		ConnectionTag tag = new ConnectionTag(dev);
 		GEnv.GlobalCommandTarget.AddNewTerminal(tag);
 		GEnv.GlobalCommandTarget.AddNewTerminal(tag);
+		return new AlConnection(new RMC(), tag);
+	}
+
+	static Host Run(AlConnection con, string enablePass, ScriptCommand last, bool wait = true) {
 		CustomPromptAttribute enable = new CustomPromptAttribute();
 		enable.AddParam("password:", new ScriptArgument("enable-pass"));
 		AlexScript s = new AlexScript().AddCommand(Cmd("set no terminal")).AddCommand(Cmd("disable", new ChangePromptAttribute()))
@@ -98,7 +102,7 @@ public class ScriptEngineTests
 		FakeDevice dev = new FakeDevice();
 		CommandPasteAttribute paste = new CommandPasteAttribute();
 		paste.AddParam("line.", new ScriptArgument("command-list"));
-		Host h = Run(new ConnectionTag(dev), "secret", Cmd("copy terminal running-config", paste));
+		Host h = Run(Fake(dev), "secret", Cmd("copy terminal running-config", paste));
 		Assert.Equal("finished", h.End);
 		Assert.Equal(new[] {"set no terminal", "disable", "enable", "show version", "copy terminal running-config"}, h.Results.ConvertAll(r => r.RawInput));
 		Assert.DoesNotContain(Out(h, 2), l => l.StartsWith("Bad password"));
@@ -109,7 +113,7 @@ public class ScriptEngineTests
 	[Fact]
 	public void BadEnablePasswordIsInTheOutputAndDisconnectIsAnError() {
 		FakeDevice dev = new FakeDevice();
-		Host h = Run(new ConnectionTag(dev), "wrong", Cmd("hang"), false);
+		Host h = Run(Fake(dev), "wrong", Cmd("hang"), false);
 		Assert.Contains(Out(h, 2), l => l.StartsWith("Bad password. Authentication failure."));
 		Assert.Equal("Hardware model      : MP1200", Out(h, 3)[0]);
 		dev.Close();
@@ -135,15 +139,21 @@ public class ScriptEngineTests
 	[Fact]
 	[Trait("Category", "Device")]
 	public void ScriptRunsOverSshAgainstTheDevice() {
-		SSHTerminalParam p = new SSHTerminalParam(ConnectionMethod.SSH1, System.Environment.GetEnvironmentVariable("RMC_DEVICE") ?? "127.0.0.1", "rmc", "rmc");
-		ConnectionTag tag = CommunicationUtil.CreateNewConnection(p, null);
-		Assert.NotNull(tag);
-		Host h = Run(tag, "rmc", Cmd("show hostname"));
+		RMC rmc = new RMC();
+		RMCConnectionParam p = new RMCConnectionParam(rmc);
+		p.Address = System.Net.IPAddress.Parse(System.Environment.GetEnvironmentVariable("RMC_DEVICE") ?? "127.0.0.1");
+		p.Method = AlexConnectionParam.ConnectionMethod.SSH1;
+		p.LoginAccount = p.Password = "rmc";
+		AlConnection con = AlEnv.ConnectionManager.GetOrCreateConnection(null, rmc, p);
+		Assert.Same(con, AlEnv.ConnectionManager.GetOrCreateConnection(null, rmc, p));
+		Host h = Run(con, "rmc", Cmd("show hostname"));
 		Assert.Equal("finished", h.End);
 		Assert.DoesNotContain(Out(h, 2), l => l.StartsWith("Bad password"));
 		Assert.StartsWith("MAC address         : ", Out(h, 3)[1]);
-		Assert.StartsWith("[rmc@", tag.Document.LastLine.ToString());
-		new ConnectionCommandTarget(tag.Connection).Disconnect();
-		Assert.True(tag.IsTerminated);
+		Assert.StartsWith("[rmc@", con.ConnectionTag.Document.LastLine.ToString());
+		new ConnectionCommandTarget(con.ConnectionTag.Connection).Disconnect();
+		Assert.True(con.ConnectionTag.IsTerminated);
+		for(int i=0; i<50 && AlEnv.ConnectionManager.GetConnection(rmc)!=null; i++) Thread.Sleep(100);
+		Assert.Null(AlEnv.ConnectionManager.GetConnection(rmc));
 	}
 }
