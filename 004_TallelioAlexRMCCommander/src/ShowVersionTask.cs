@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Tallelio.TCPC;
 using Tallelio.Alex.Scripting;
 using Tallelio.Alex.Net;
 using Tallelio.Alex.Objects;

@@ -1,14 +1,8 @@
 using System;
 using System.Windows.Forms;
 
-using Tallelio.Toolkit;
-using Tallelio.Toolkit.Diagnosis.Coverage;
-using Tallelio.SSHC;
 
 using Crownwood.DotNetMagic.Docking;
-using Tallelio.Granados;
-using Tallelio.Connectivity;
-using Tallelio.TerminalEmulator;
 using Tallelio.Alex.Scripting;
 using Tallelio.Alex.Resources;
 using Tallelio.Alex.Objects;

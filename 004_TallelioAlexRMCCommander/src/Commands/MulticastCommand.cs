@@ -2,9 +2,7 @@ using Tallelio.Alex.Features;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Menus;
 using System.Windows.Forms;
-using Tallelio.Alex.Settings;
 using System.Text;
-using Tallelio.Granados;
 
 namespace Tallelio.Alex.RMCCommander.Commands
 {

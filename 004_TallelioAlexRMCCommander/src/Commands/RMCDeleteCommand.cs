@@ -6,13 +6,9 @@ using Crownwood.DotNetMagic.Menus;
 using Tallelio.Alex;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Features;
-using Tallelio.Alex.Grid;
 using Tallelio.Alex.Menus;
-using Tallelio.Alex.RMCCommander.Utils;
 
-using Tallelio.Granados;
 
-using Tallelio.Alex.Dialogs;
 
 
 namespace Tallelio.Alex.RMCCommander.Commands

@@ -3,8 +3,6 @@ using System.Collections;
 
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Scripting;
-using Tallelio.Alex.EditorLib;
-using Tallelio.Alex.Ext;
 
 namespace Tallelio.Alex.RMCCommander.Commands{
 	/// <summary>

@@ -2,10 +2,7 @@ using System;
 using System.Windows.Forms;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Features;
-using Tallelio.Alex.Forms;
 using Tallelio.Alex.Menus;
-using Tallelio.Alex.Utils;
-using Tallelio.Alex.RMCScripting;
 
 namespace Tallelio.Alex.RMCCommander.Commands
 {

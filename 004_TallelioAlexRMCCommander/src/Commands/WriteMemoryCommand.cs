@@ -5,23 +5,15 @@ using System.Text;
 using Crownwood.DotNetMagic.Docking;
 
 using Tallelio;
-using Tallelio.Toolkit;
-using Tallelio.Toolkit.MagicDock;
 
 using Tallelio.Alex;
-using Tallelio.Alex.Common;
 using Tallelio.Alex.Data;
-using Tallelio.Alex.Docks;
 using Tallelio.Alex.Features;
 using Tallelio.Alex.Menus;
-using Tallelio.Alex.MDIForm;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Resources;
 using Tallelio.Alex.Connection;
 using Tallelio.Alex.Scripting;
-using Tallelio.SSHC;
-using Tallelio.SSHCV2;
-using Tallelio.PKI;   
 
 namespace Tallelio.Alex.RMCCommander.Commands {
     /// <summary>

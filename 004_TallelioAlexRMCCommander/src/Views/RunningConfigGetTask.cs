@@ -9,10 +9,8 @@ using Tallelio.Alex.Data;
 using Tallelio.Alex.Features;
 using Tallelio.Alex.Menus;
 using Tallelio.Alex.Objects;
-using Tallelio.Alex.Prefs.RMC;
 using Tallelio.Alex.Scripting;
 using Tallelio.Alex.Views;
-using Tallelio.Granados;
 
 namespace Tallelio.Alex.RMCCommander.Views
 {

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using Crownwood.DotNetMagic.Menus;
-using Tallelio.Granados;
-using Tallelio.Alex.Logger;
 using Tallelio.Alex.Menus;
 using Tallelio.Alex.Features;
 using Tallelio.Alex.Objects;

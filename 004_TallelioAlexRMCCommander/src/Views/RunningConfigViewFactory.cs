@@ -1,9 +1,5 @@
 using System.Windows.Forms;
-using Tallelio.SSHC;
-using Tallelio.Toolbox;
-using Tallelio.Toolbox.Log;
 using Tallelio.Alex;
-using Tallelio.Alex.Log;
 using Tallelio.Alex.Views; 
 using Tallelio.Alex.Connection;
 using Tallelio.Alex.Objects;

@@ -5,15 +5,11 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Tallelio.Alex;
 using Tallelio.Alex.Features;
-using Tallelio.Alex.Log;
 using Tallelio.Alex.Menus;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Views;
 using Tallelio.Alex.Scripting;
 using Tallelio.Alex.Connection;
-using Tallelio.Toolbox;
-using Tallelio.Toolbox.Log;
-using Tallelio.Toolbox.Forms;
 
 namespace Tallelio.Alex.RMCCommander.Views {
 	/// <summary>
