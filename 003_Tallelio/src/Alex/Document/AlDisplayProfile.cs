@@ -21,6 +21,16 @@ namespace Tallelio.Alex.Document
 		/// </summary>
 		private SizeF _charPitch;
 
+		public AlDisplayProfile(Graphics g, Font font, Color backColor, Color textColor)
+		{
+			_font = font;
+			_backColor = backColor;
+			_textColor = textColor;
+			_backBrush = new SolidBrush(backColor);
+			_textBrush = new SolidBrush(textColor);
+			_charPitch = AlexUtil.MeasurePitch(g, font);
+		}
+
 		public Font Font { get{return _font;} }
 		public Color BackColor { get{return _backColor;} }
 		public Color TextColor { get{return _textColor;} }

@@ -90,26 +90,43 @@ namespace Tallelio.Alex.Document
 		}
 		
 
-		public void Render(IntPtr hdc, AlDisplayProfile prof, float x, float y) //左上の座標
+		public void Render(System.Drawing.Graphics g, AlDisplayProfile prof, float x, float y) //左上の座標
 		{
 			if(_inversedRangeStart==-1 && _inversedRangeEnd==-1) 
-				AlexUtil.DrawString(hdc, _text, 0, _text.CharLength, prof.TextColor, x, y, prof.Pitch.Width);
+				AlexUtil.DrawString(g, prof.Font, _text, 0, _text.CharLength, prof.TextColor, x, y);
 			else
 			{
 				// Text before the range is drawn in the normal colour, the range itself in
 				// BackColor over a TextColor fill, and the remainder in the normal colour. With a
 				// pitch of 8, a range of 2 to 5 fills 24 pixels starting at x+16.
 				if(_inversedRangeStart!=0)
-					AlexUtil.DrawString(hdc, _text, 0, _inversedRangeStart, prof.TextColor, x, y, prof.Pitch.Width);
+					AlexUtil.DrawString(g, prof.Font, _text, 0, _inversedRangeStart, prof.TextColor, x, y);
 				x += prof.Pitch.Width*_inversedRangeStart;
-				AlexUtil.FillRect(hdc, x, y, prof.Pitch.Width*(_inversedRangeEnd-_inversedRangeStart), prof.Pitch.Height, prof.TextColor);
-				AlexUtil.DrawString(hdc, _text, _inversedRangeStart, _inversedRangeEnd-_inversedRangeStart, prof.BackColor, x, y, prof.Pitch.Width);
+				AlexUtil.FillRect(g, x, y, prof.Pitch.Width*(_inversedRangeEnd-_inversedRangeStart), prof.Pitch.Height, prof.TextColor);
+				AlexUtil.DrawString(g, prof.Font, _text, _inversedRangeStart, _inversedRangeEnd-_inversedRangeStart, prof.BackColor, x, y);
 				x += prof.Pitch.Width*(_inversedRangeEnd-_inversedRangeStart);
 				if(_inversedRangeEnd<_text.Length)
-					AlexUtil.DrawString(hdc, _text, _inversedRangeEnd, _text.CharLength, prof.TextColor, x, y, prof.Pitch.Width);
+					AlexUtil.DrawString(g, prof.Font, _text, _inversedRangeEnd, _text.CharLength, prof.TextColor, x, y);
 			}
 		}
 	
+		///<summary>Start of the word at pos; a break character is a word by itself</summary>
+		public int FindPrevWordBreak(int pos)
+		{
+			if(pos>=CharLength || IsWordBreak(_text.Text[pos])) return Math.Min(pos, CharLength);
+			while(pos>0 && !IsWordBreak(_text.Text[pos-1])) pos--;
+			return pos;
+		}
+
+		///<summary>End (exclusive) of the word at pos</summary>
+		public int FindNextWordBreak(int pos)
+		{
+			if(pos>=CharLength) return CharLength;
+			if(IsWordBreak(_text.Text[pos])) return pos+1;
+			while(pos<CharLength && !IsWordBreak(_text.Text[pos])) pos++;
+			return pos;
+		}
+
 		private static bool IsWordBreak(char ch){
 			if('0'<=ch && ch<='9')return false;
 			else if('a'<=ch && ch<='z')return false;

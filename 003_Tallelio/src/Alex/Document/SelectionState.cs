@@ -3,5 +3,5 @@ namespace Tallelio.Alex.Document
 	/// <summary>
 	/// Selection progress: nothing, anchor set, being extended, or settled.
 	/// </summary>
-	public enum SelectionState {Empty,Pivot,Expansion,Fixed} 
+	public enum SelectionState {None,Pivot,Expansion,Fixed} 
 }

@@ -130,7 +130,6 @@ namespace Tallelio.Alex.Views
 				return;
 			if ( _document.IsEmpty ) return;
 
-			IntPtr hdc	= graphics.GetHdc();
 			try{
 				ArrayList lines = new ArrayList(this._currentHeight);
 
@@ -180,20 +179,16 @@ namespace Tallelio.Alex.Views
 					}
 				}
 				if(param.lineFrom<=_document.LastLine.ID){
-					Win32.SelectObject(hdc, _profile.HFont);
-					Win32.SetBkMode(hdc,1/*TRANSPARENT*/);	
 				
 					float by = _charHeight * param.lineFrom;
 					for(int i2=param.lineFrom;i2<param.lineTo;i2++){
 						if(i2>=lines.Count)break;
 						AlLine l =(AlLine)lines[i2];
-						l.Render( hdc, _profile, 0, by );
+						l.Render( graphics, _profile, 0, by );
 						by += this._charHeight;
 					}
 				}
 			} catch(Exception){
-			} finally{
-				graphics.ReleaseHdc(hdc);
 			}
 		}
 		
