@@ -27,7 +27,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
             // Enabled only for a single RMC selection whose model supports mail.
             if(target.Length == 1 && target[0] is RMC) {
                 RMC rmc = target[0] as RMC;
-                if(rmc.Model == RMCModel.WithoutMail) {
+                if(rmc.Model == RMCModel.Unknown) {
                     menu.Enabled = false;
                     return;
                 }
@@ -38,7 +38,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
         }
 		
         public override FeatureTarget Target {
-            get { return FeatureTarget.Objects;}
+            get { return FeatureTarget.RMC;}
         }
 
         public override CommandResult Exec(AlexObject[] targets,string command_id) {
@@ -47,8 +47,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
             RMC rmc = (RMC) targets[0];
             CommanderUtil.ActivateSessionView();
             MailConfigDialog dialog = new MailConfigDialog(rmc);
-            if(dialog.ShowDialog(AlEnv.Frame) == DialogResult.OK) return CommandResult.Success;
-            else return CommandResult.Cancel;
+            if(dialog.ShowDialog(AlEnv.Frame) == DialogResult.OK) return CommandResult.Succeeded;
+            else return CommandResult.Cancelled;
         }
     }
 

@@ -25,18 +25,19 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		{
 		}
 
-		public override FeatureTarget Target{ get{return FeatureTarget.NETWORK;}}
+		public override FeatureTarget Target{ get{return FeatureTarget.MotherTree;}}
 
 		/// <summary>
-		/// Major version 6 refuses the command and shows a warning before the detection dialog
-		/// opens.
+		/// Windows Vista (NT 6.0) refuses the command and shows a warning before the detection
+		/// dialog opens.
 		/// </summary>
 		public override CommandResult Exec( AlexObject[] target, string command_id )
 		{
-			if(Environment.OSVersion.Version.Major == 6)
+			OperatingSystem os = Environment.OSVersion;
+			if(os.Platform == PlatformID.Win32NT && os.Version.Major == 6 && os.Version.Minor == 0)
 			{
 				CommanderUtil.Warning(AlEnv.Frame, "Message.RMCDetectorDialog.FeatureNotAvailableOnVista");
-				return CommandResult.CANCELED;
+				return CommandResult.Cancelled;
 			}
 			else
 			{
@@ -65,8 +66,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
 								// for the user to enter later.
 								conParam.HostName = "";
 								conParam.Port = 22;
-								conParam.Method = AlexConnectionParam.ConnectionMethod.SSH;
-								conParam.AuthType = AlexConnectionParam.SSHAuthType.PASSWORD;
+								conParam.Method = AlexConnectionParam.ConnectionMethod.SSH2;
+								conParam.AuthType = AlexConnectionParam.SSHAuthType.Password;
 								conParam.LoginAccount = "rmc";	// ダミー
 								conParam.Password = "";	// 後でユーザに入力してもらう
 								conParam.EnablePassword = "";
@@ -86,16 +87,16 @@ namespace Tallelio.Alex.RMCCommander.Commands
 							session.Rollback();
 							// エラー
 							CommanderUtil.Warning(AlEnv.Frame, "Message.AddRMCDialog.RegistrationError");
-							return CommandResult.FAILED;
+							return CommandResult.Failed;
 						}
 						finally
 						{
 							session.Close();
 						}
-						return CommandResult.SUCCESSFUL;
+						return CommandResult.Succeeded;
 					}
 					else
-						return CommandResult.CANCELED;
+						return CommandResult.Cancelled;
 				}
 			}
 		}

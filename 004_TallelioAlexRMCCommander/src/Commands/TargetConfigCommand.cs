@@ -42,7 +42,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				// Only a single RMC selection reaches here. The RM model is excluded, so Exec is
 				// never offered for it through this menu.
 				RMC rmc = (RMC)(target[0] as RMC);
-				if (rmc.Model == RMCModel.RM) menu.Enabled = false;
+				if (rmc.Model == RMCModel.Unknown) menu.Enabled = false;
 				else menu.Enabled = true;
 			} // if ((target.Length == 1) && (target[0] is RMC))
 			else menu.Enabled = false;
@@ -72,8 +72,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			TargetConfigDialog d = new TargetConfigDialog(rmc);
 			// OK means the dialog completed its work. Any other result, including closing the
 			// window, reports Abort.
-			if (d.ShowDialog(AlEnv.Frame) == System.Windows.Forms.DialogResult.OK) return CommandResult.Done;
-			else return CommandResult.Abort;
+			if (d.ShowDialog(AlEnv.Frame) == System.Windows.Forms.DialogResult.OK) return CommandResult.Succeeded;
+			else return CommandResult.Cancelled;
 		} // Exec(AlexObject[], string)
 	} // TargetConfigCommand
 }

@@ -171,18 +171,18 @@ namespace Tallelio.Alex.RMCCommander.Views
 		/// shows nothing at all.
 		/// </summary>
 		void ShowContextMenu(Point point) {
-			FeatureTarget target = FeatureTarget.NONE ;
+			FeatureTarget target = FeatureTarget.Unknown ;
 			ArrayList list = new ArrayList();
 			foreach(ListViewItem lvi in _listView.SelectedItems) {
 				if(lvi.Tag!=null) {
 					if(lvi.Tag is RMC) {
 						// The first tagged item fixes the target kind; later items must match it.
-						if(target==FeatureTarget.NONE) target = FeatureTarget.RMC;
+						if(target==FeatureTarget.Unknown) target = FeatureTarget.RMC;
 						else if(target==FeatureTarget.RMC) ;
 						else return;
 					}else if(lvi.Tag is RMCPort) {
-						if(target==FeatureTarget.NONE) target = FeatureTarget.RMC_PORT;
-						else if(target==FeatureTarget.RMC_PORT) ;
+						if(target==FeatureTarget.Unknown) target = FeatureTarget.Port;
+						else if(target==FeatureTarget.Port) ;
 						else return;
 					}
 					// Tags that are neither RMC nor RMCPort still join the list without changing
@@ -216,7 +216,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 		void OpenTerminal(RMCPort port) {
 			// Ports used as modem or console are skipped silently, with no terminal and no
 			// message.
-			if(port.UseType == UseType.MODEM || port.UseType == UseType.CONSOLE) return;
+			if(port.UseType == UseType.Modem || port.UseType == UseType.SerialConsole) return;
 			SyncConnectDialog dlg = new SyncConnectDialog(port.Parent);
 			// A cancelled or failed connect both land in the warning branch, showing whatever
 			// ErrorMessage holds.
@@ -225,7 +225,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 				ConnectPortTerminalViewFactory factory = new ConnectPortTerminalViewFactory();
 				factory.ConnectionTag = dlg.ConnectionTag;
 				ViewCreationResult r = factory.CreateView(port,null);
-				if(r.result == CommandResult.SUCCESS) AlEnv.AlexContainer.AddView(r);
+				if(r.result == CommandResult.Succeeded) AlEnv.AlexContainer.AddView(r);
 			}else
 				AlexUtil.Warning(AlEnv.Frame,dlg.ErrorMessage);
 		}
@@ -417,8 +417,8 @@ namespace Tallelio.Alex.RMCCommander.Views
 				// A -1 speed, stop bit or size means unknown and shows as an empty cell, not "-1
 				// bps".
 				lvi.SubItems.Add(port.Speed==-1?"":string.Format("{0} bps",port.Speed));
-				lvi.SubItems.Add(port.Parity==Parity.UNKNOWN?"":port.Parity.ToString());
-				lvi.SubItems.Add(port.FlowControl==FlowControl.UNKNOWN?"":port.FlowControl.ToString());
+				lvi.SubItems.Add(port.Parity==Parity.Unknown?"":port.Parity.ToString());
+				lvi.SubItems.Add(port.FlowControl==FlowControl.Unknown?"":port.FlowControl.ToString());
 				lvi.SubItems.Add(port.StopBit==-1?"":string.Format("{0} bit",port.StopBit));
 				lvi.SubItems.Add(port.CSize==-1?"":string.Format("{0} bit",port.CSize));
 				lvi.SubItems.Add(UseTypeToString(port.UseType));
@@ -431,9 +431,9 @@ namespace Tallelio.Alex.RMCCommander.Views
 			}
 
 			private string UseTypeToString(UseType useType) {
-				if(useType == UseType.CONSOLE) return "Console";
-				else if(useType == UseType.MODEM) return "Modem";
-				else if(useType == UseType.DEVICE) return "Device";
+				if(useType == UseType.SerialConsole) return "Console";
+				else if(useType == UseType.Modem) return "Modem";
+				else if(useType == UseType.DeviceConnection) return "Device";
 				else return "";
 			}
 		}
