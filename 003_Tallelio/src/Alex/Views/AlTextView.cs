@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Tallelio.Alex.Document;
-using Tallelio.Alex.Menus;
 namespace Tallelio.Alex.Views
 {
 	/// <summary>
