@@ -36,7 +36,7 @@ namespace Tallelio.Guevara.Communication
 		}
 
 		public override bool Available {
-			get {return _stream.DataAvailable;}
+			get {return _closing==0 && _stream.DataAvailable;}
 		}
 
 		protected override void Write(byte[] data) {
