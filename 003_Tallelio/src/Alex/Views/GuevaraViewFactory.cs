@@ -108,7 +108,7 @@ namespace Tallelio.Alex.Views
 			SSHTerminalParam tp = new SSHTerminalParam(ConnectionMethod.SSH2, param.Address.ToString(), param.LoginAccount, param.Password);
 			tp.Encoding = EncodingType.EUC_JP;
 			tp.LogType = LogType.None;
-			tp.AuthType = AuthType.PASSWORD;
+			tp.AuthType = AuthType.Password;
 			tp.TransmitNL = NewLine.CR;
 			return Tallelio.Guevara.Communication.CommunicationUtil.CreateNewConnection(tp, null);
 		}
@@ -121,7 +121,7 @@ namespace Tallelio.Alex.Views
 			SSHTerminalParam tp = new SSHTerminalParam(ConnectionMethod.SSH2, param.Address.ToString(), param.LoginAccount, param.Password);
 			tp.Encoding = EncodingType.EUC_JP;
 			tp.LogType = LogType.None;
-			tp.AuthType = AuthType.PASSWORD;
+			tp.AuthType = AuthType.Password;
 			tp.TransmitNL = NewLine.CR;
 			return Tallelio.Guevara.Communication.CommunicationUtil.CreateNewConnection(tp, null);
 		}
