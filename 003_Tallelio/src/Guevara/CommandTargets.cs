@@ -51,6 +51,7 @@ namespace Tallelio.Guevara
 		public void SelectAll() {
 			TerminalDocument d = _connection._tag.Document;
 			lock(d) d.Select(d.FirstLine.ID, 0, d.LastLine.ID, d.LastLine.CharLength);
+			RepaintPane();
 		}
 
 		/// <summary>Not available over SSH.NET's shell stream; its only caller is a handler that is never wired up.</summary>
@@ -59,6 +60,13 @@ namespace Tallelio.Guevara
 
 		public void ResetTerminal() {
 			_connection._tag.Document.Reset();
+			RepaintPane();
+		}
+
+		// The document changed without received data: the pane is told as after a received chunk.
+		private void RepaintPane() {
+			ConnectionTag.IEventReceiver p = _connection._tag.PaneReceiver;
+			if(p!=null) p.OnUpdate();
 		}
 	}
 }

@@ -91,15 +91,22 @@ namespace Tallelio.Guevara.Terminal
 				_bar.Maximum = Math.Max(d.FirstLine.ID, d.LastLine.ID);
 				_bar.LargeChange = rows;
 				_bar.Enabled = d.LastLine.ID-d.FirstLine.ID+1>rows;
-				int bottom = Math.Max(_bar.Minimum, _bar.Maximum-rows+1);
-				_bar.Value = _follow ? bottom : Math.Max(_bar.Minimum, Math.Min(_bar.Value, bottom));
+				_bar.Value = _follow ? FollowTop(rows) : Math.Max(_bar.Minimum, Math.Min(_bar.Value, Math.Max(_bar.Minimum, _bar.Maximum-rows+1)));
 			}
 			_settingBar = false;
 		}
 
+		// Following shows the last lines, or ends at the cursor when more blank lines lie below it (after a reset).
+		int FollowTop(int rows)
+		{
+			TerminalDocument d = _tag.Document;
+			int bottom = d.CursorLine.ID<d.LastLine.ID-rows+1 ? d.CursorLine.ID : d.LastLine.ID;
+			return Math.Max(d.FirstLine.ID, bottom-rows+1);
+		}
+
 		int TopLineID
 		{
-			get { TerminalDocument d = _tag.Document; return _follow ? Math.Max(d.FirstLine.ID, d.LastLine.ID-TerminalSize.Height+1) : _bar.Value; }
+			get { return _follow ? FollowTop(TerminalSize.Height) : _bar.Value; }
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
@@ -139,7 +146,13 @@ namespace Tallelio.Guevara.Terminal
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
-			if(_tag!=null) { UpdateScrollBar(); Invalidate(); }
+			if(_tag==null) return;
+			// The pty follows the pane's size (a minimized window has no client area).
+			Size s = TerminalSize;
+			if(ClientSize.Height>0 && !_tag.IsTerminated && (s.Width!=_tag.Document.Width || s.Height!=_tag.Document.Height))
+				Connection.Resize(s.Width, s.Height);
+			UpdateScrollBar();
+			Invalidate();
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)
