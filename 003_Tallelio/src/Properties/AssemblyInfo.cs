@@ -9,3 +9,4 @@ using Tallelio.Alex.Features;
 [assembly: Feature(typeof(Tallelio.Alex.Commands.AlexOptionDialogCommand))]
 [assembly: Feature(typeof(Tallelio.Alex.Commands.ChangeGlobalPasswordCommand))]
 [assembly: Feature(typeof(Tallelio.Alex.Commands.GuevaraOptionDialogCommand))]
+[assembly: Feature(typeof(Tallelio.Alex.Views.SessionViewFactory))]

@@ -1,4 +1,5 @@
 using System.Reflection;
+using Tallelio.Alex.Features;
 
 [assembly: AssemblyTitle("Tallelio.Alex.RMCCommander")]
 [assembly: AssemblyProduct("RMC Commander")]
@@ -8,3 +9,9 @@ using System.Reflection;
 [assembly: Tallelio.Alex.Features.Feature(typeof(Tallelio.Alex.RMCCommander.Commands.ComPortPropertyCommand))]
 [assembly: Tallelio.Alex.Features.Feature(typeof(Tallelio.Alex.RMCCommander.Commands.ForceDisconnectCommand))]
 [assembly: Tallelio.Alex.Features.Feature(typeof(Tallelio.Alex.RMCCommander.Commands.MultiTargetScriptExecCommand))]
+
+[assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Views.RMCTreeViewFactory))]
+[assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Views.RMCListViewFactory))]
+[assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Views.ComPortListViewFactory))]
+[assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Views.RMCTerminalViewFactory))]
+[assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Views.ConnectPortTerminalViewFactory))]
