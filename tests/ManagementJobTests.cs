@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Tallelio.Alex;
 using Tallelio.Alex.Container;
 using Tallelio.Alex.Controls;
+using Tallelio.Alex.Data;
 using Tallelio.Alex.Features;
 using Tallelio.Alex.Net;
 using Tallelio.Alex.Objects;
@@ -54,11 +55,16 @@ namespace Tallelio.Tests
 			frame.GetType().GetMethod("InitializeUI").Invoke(frame, null);
 		}
 
-		public void Dispose()
+		void Stop()
 		{
 			foreach (RMC r in AlEnv.RMCTree.Children)
 				new ForceDisconnectCommand().Exec(new AlexObject[] {r}, null);
 			AlEnv.Frame.Dispose();
+		}
+
+		public void Dispose()
+		{
+			Stop();
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldHome);
 			AlexDB.InitializeDatabase(_db.Dir);
 		}
@@ -70,9 +76,9 @@ namespace Tallelio.Tests
 
 		/// <summary>
 		/// Runs act while a timer answers what opens: message boxes (text kept, button answer or OK) and, once
-		/// each, other dialogs handed to fill.
+		/// each, dialogs of the given type handed to fill.
 		/// </summary>
-		void Ui(Action act, Action<Form> fill = null, string answer = "Yes")
+		void Ui(Action act, Action<Form> fill = null, string answer = "Yes", Type dialog = null)
 		{
 			ArrayList seen = new ArrayList();
 			Timer t = new Timer();
@@ -87,7 +93,7 @@ namespace Tallelio.Tests
 						_boxes.Add((string)text.GetValue(f));
 						Button b = f.Controls.OfType<Button>().First(c => c.Text == answer || c.Text == "OK");
 						f.BeginInvoke((MethodInvoker)b.PerformClick);
-					} else if (fill != null && f.Modal && !(f is SyncScriptTaskWindow)) {
+					} else if (fill != null && f.GetType() == dialog) {
 						seen.Add(f);
 						f.BeginInvoke((MethodInvoker)delegate { fill(f); });
 					}
@@ -112,7 +118,7 @@ namespace Tallelio.Tests
 				Field<Button>(f, "_btnOK").PerformClick();
 				if (f.Visible)
 					Field<Button>(f, "_btnCancel").PerformClick();
-			});
+			}, "Yes", typeof(AddRMCDialog));
 			return r;
 		}
 
@@ -126,7 +132,7 @@ namespace Tallelio.Tests
 			Ui(() => Assert.Equal(CommandResult.Succeeded, new MulticastCommand().Exec(targets, null)), f => {
 				((MulticastCommandDialog)f).CommandBody = text;
 				Field<Button>(f, "_okButton").PerformClick();
-			});
+			}, "Yes", typeof(MulticastCommandDialog));
 		}
 
 		CommandResult Run(AlCommand c, RMC target, string answer = "Yes")
@@ -180,7 +186,7 @@ namespace Tallelio.Tests
 			Assert.Equal(CommandResult.Succeeded, Run(new RMCDeleteCommand(), b, "No"));
 			Assert.Equal(2, AlEnv.RMCTree.Children.Cast<object>().Count());
 			Assert.Equal(CommandResult.Succeeded, Run(new RMCDeleteCommand(), b));
-			Dispose();
+			Stop();
 			Start();
 			Assert.Equal("lab1", Find(Dev1).Name);
 			Assert.Single(AlEnv.RMCTree.Children);
@@ -201,7 +207,7 @@ namespace Tallelio.Tests
 					Field<TextBox>(f, "_txtPassphrase").Text = pass;
 					Field<CheckBox>(f, "_chkExecShowVersion").Checked = true;
 					Field<Button>(f, "_btnOK").PerformClick();
-				});
+				}, "Yes", typeof(ConnectionSettingDialog));
 				Assert.Equal(pass, CommanderUtil.GetRMCConnectionParam(a).Password);
 			}
 			Assert.Single(_boxes);
@@ -276,6 +282,7 @@ namespace Tallelio.Tests
 				AlEnv.RMCTree.AddChild(r);
 			}
 			RMCListView view = new RMCListView();
+			view.CreateControl();
 			ListView lv = Field<ListView>(view, "_listView");
 			Func<int, string> click = col => {
 				view.GetType().GetMethod("_listView_ColumnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] {lv, new ColumnClickEventArgs(col)});

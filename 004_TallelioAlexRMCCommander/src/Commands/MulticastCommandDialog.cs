@@ -155,7 +155,6 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// 
 			// _okButton
 			// 
-			this._okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this._okButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this._okButton.Location = new System.Drawing.Point(504, 24);
 			this._okButton.Name = "_okButton";
