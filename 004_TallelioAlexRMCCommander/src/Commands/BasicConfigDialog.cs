@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows.Forms;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Resources;
-using Tallelio.TermCore;
 
 
 namespace Tallelio.Alex.RMCCommander.Commands

@@ -7,9 +7,7 @@ using Crownwood.DotNetMagic.Menus;
 using Tallelio.Alex;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Features;
-using Tallelio.Alex.Grid;
 using Tallelio.Alex.Menus;
-using Tallelio.Alex.Dialogs;
 
 namespace Tallelio.Alex.RMCCommander.Commands
 {

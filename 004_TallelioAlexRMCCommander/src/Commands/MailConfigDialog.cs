@@ -9,7 +9,6 @@ using System.Text;
 using Tallelio.Alex;
 using Tallelio.Alex.Resources;
 using Tallelio.Alex.Objects;
-using Tallelio.Alex.Entries;
 using Tallelio.Guevara;
 
 namespace Tallelio.Alex.RMCCommander.Commands

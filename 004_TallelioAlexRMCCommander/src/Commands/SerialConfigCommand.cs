@@ -7,7 +7,6 @@ using Crownwood.DotNetMagic.Menus;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Menus;
 using Tallelio.Alex.Features;
-using Tallelio.Alex.Sessions;
 using Tallelio.Alex.Scripting;
 
 namespace Tallelio.Alex.RMCCommander.Commands{

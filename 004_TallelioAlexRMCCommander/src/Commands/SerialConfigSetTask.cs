@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Tallelio.Alex.Scripting;
 using Tallelio.Alex.Objects;
-using Tallelio.Alex.Remote;
 
 namespace Tallelio.Alex.RMCCommander.Commands
 {

@@ -10,13 +10,8 @@ namespace Tallelio.Alex.RMCCommander.Commands {
     using Tallelio.Alex.Objects;
     using Tallelio.Alex.Features;
     using Tallelio.Alex.Menus;
-    using Tallelio.Alex.UI;
-    using Tallelio.Alex.Configuration;
-    using Tallelio.Alex.Argument;
-    using Tallelio.Alex.Process;
     using Tallelio.Alex.Scripting;
     using Tallelio.Alex.RMCCommander;
-    using Tallelio.Alex.RMCCommander.UI;
 
     public class SpyConfigCommand : AlCommand {
         public override AlMenuItem ConstructMenu() {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Tallelio.Alex.Resources;
 using Tallelio.Alex.Objects;
-using Tallelio.Granados;
 
 namespace Tallelio.Alex.RMCCommander.Commands
 {

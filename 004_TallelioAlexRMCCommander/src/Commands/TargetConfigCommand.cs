@@ -1,10 +1,7 @@
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Features;
-using Tallelio.Alex.Forms;
 using Tallelio.Alex.Menus;
-using Tallelio.Alex.Utils;
 using Tallelio.Alex.Scripting;
-using Tallelio.Alex.RMCScripting;
 
 namespace Tallelio.Alex.RMCCommander.Commands
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using Tallelio.Alex.Objects;
 using Tallelio.Alex.Scripting;
-using Tallelio.Alex.RMCScripting;
 
 namespace Tallelio.Alex.RMCCommander.Commands
 {
