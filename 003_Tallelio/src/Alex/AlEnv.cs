@@ -19,7 +19,7 @@ namespace Tallelio.Alex
 	public static class AlEnv
 	{
 		private static FeatureCollection _features;
-		private static AlConnectionManager _connectionManager;
+		private static AlConnectionManager _connectionManager = new AlConnectionManager();
 		private static AlOptions _options;
 		private static AlImageList _imageList;
 		private static RMCTree _rmcTree;
@@ -37,7 +37,6 @@ namespace Tallelio.Alex
 			Directory.CreateDirectory(path);
 			AlexDB.InitializeDatabase(path);
 			_features = new FeatureCollection();
-			_connectionManager = new AlConnectionManager();
 			_options = new AlOptions();
 			_imageList = new AlImageList();
 			_rmcTree = new RMCTree();
