@@ -682,7 +682,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			this._btnUpdateStatus.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this._btnUpdateStatus.Location = new System.Drawing.Point(240, 124);
 			this._btnUpdateStatus.Name = "_btnUpdateStatus";
-			this._btnUpdateStatus.Size = new System.Drawing.Size(136, 21);
+			this._btnUpdateStatus.Size = new System.Drawing.Size(136, 23);
 			this._btnUpdateStatus.TabIndex = 1;
 			this._btnUpdateStatus.Text = "最新の情報に更新(&U)";
 			this._btnUpdateStatus.Click += new System.EventHandler(this._btnUpdateStatus_Click);
@@ -703,7 +703,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			this._btnInterfaceProperty.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this._btnInterfaceProperty.Location = new System.Drawing.Point(304, 120);
 			this._btnInterfaceProperty.Name = "_btnInterfaceProperty";
-			this._btnInterfaceProperty.Size = new System.Drawing.Size(96, 21);
+			this._btnInterfaceProperty.Size = new System.Drawing.Size(96, 23);
 			this._btnInterfaceProperty.TabIndex = 1;
 			this._btnInterfaceProperty.Text = "プロパティ(&P)...";
 			this._btnInterfaceProperty.Click += new System.EventHandler(this._btnInterfaceProperty_Click);

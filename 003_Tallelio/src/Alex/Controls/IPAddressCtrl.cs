@@ -26,6 +26,7 @@ namespace Tallelio.Alex.Controls
 		protected override void OnLayout(LayoutEventArgs e)
 		{
 			base.OnLayout(e);
+			if(_fields[3] == null) return;	// adding the first fields lays out before the rest exist
 			int w = (Width - 18) / 4;
 			for(int i = 0; i < 4; i++)
 				_fields[i].SetBounds(i * (w + 6), 0, w, Height);
