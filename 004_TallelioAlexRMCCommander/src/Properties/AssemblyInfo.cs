@@ -22,3 +22,5 @@ using Tallelio.Alex.Features;
 [assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Commands.MailConfigCommand))]
 [assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Commands.SpyConfigCommand))]
 [assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Commands.DateTimeConfigCommand))]
+[assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Commands.RMCDetectorCommand))]
+[assembly: Feature(typeof(Tallelio.Alex.RMCCommander.Commands.RMCImportCommand))]
