@@ -276,7 +276,8 @@ namespace Crownwood.DotNetMagic.Controls
 		void OnTreeMouseDown(object sender, MouseEventArgs e)
 		{
 			TreeViewHitTestInfo hit = _tv.HitTest(e.Location);
-			if (hit.Node == null || hit.Location == TreeViewHitTestLocations.PlusMinus || !N(hit.Node).Selectable)
+			// A right click selects even a node that is not selectable (the root), so its context menu acts on it.
+			if (hit.Node == null || hit.Location == TreeViewHitTestLocations.PlusMinus || !N(hit.Node).Selectable && e.Button != MouseButtons.Right)
 				return;
 			Node n = N(hit.Node);
 			if ((ModifierKeys & Keys.Control) != 0)
