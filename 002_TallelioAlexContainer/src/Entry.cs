@@ -66,6 +66,9 @@ namespace Tallelio.Alex.Container
 		{
 			Application.EnableVisualStyles();
 			Application.DoEvents();
+			// Mono posts every WindowsFormsSynchronizationContext to the thread that made the first one:
+			// this one, not the splash window's thread, which ends after login (RMCDetector posts through it).
+			new WindowsFormsSynchronizationContext();
 
 			Mutex processControl = new Mutex(false, Application.ProductName);
 			if(processControl.WaitOne(0, false)) {

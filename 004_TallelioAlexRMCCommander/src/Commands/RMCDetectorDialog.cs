@@ -116,7 +116,6 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// 
 			// _okButton
 			// 
-			this._okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this._okButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this._okButton.Location = new System.Drawing.Point(136, 240);
 			this._okButton.Name = "_okButton";
@@ -184,9 +183,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		{
 			// Disabled so a second click cannot start another scan over the running one.
 			this._okButton.Enabled = false;
-			// The OK button carries DialogResult.OK, so clicking it would close the dialog at
-			// once; None keeps it open while the scan runs.
-			DialogResult = DialogResult.None;
+			// The OK button carries no DialogResult, so the dialog stays open while the scan runs
+			// (Mono closes a modal form once DialogResult is set, even if it is reset to None).
 			this.Text = CommanderEnv.Strings.GetString("Form.RMCDetectorDialog.Text.Running");
 			StartDetection();
 		}
