@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Forms;
 using Tallelio.Alex;
@@ -65,6 +66,14 @@ namespace Tallelio.Tests
 		public CoreEnvTests(AlexDBFixture db) { _db = db; }
 		public void OnNotifyStatusMessage(string message) { _messages.Add(message); }
 
+		static bool SplashPasswordAccepted(string password)
+		{
+			Type entry = typeof(ContainerEnv).Assembly.GetType("Tallelio.Alex.Container.Entry");
+			object e = FormatterServices.GetUninitializedObject(entry);
+			entry.GetField("_globalPassword", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(e, password);
+			return (bool)entry.GetMethod("VerifyGlobalPassword", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(e, null);
+		}
+
 		[Fact]
 		public void FirstStartOnAnEmptyDataFolderThenOptionsRoundTrip()
 		{
@@ -83,6 +92,14 @@ namespace Tallelio.Tests
 				foreach(AlFeature f in AlEnv.Features)
 					names.Add(f.GetType().Name);
 				Assert.Contains("AlexOptionDialogCommand", names);
+				Assert.Contains("RMCTreeViewFactory", names);
+
+				Assert.True(SplashPasswordAccepted(""));
+				AlexDBSession s = AlexDB.CreateSession();
+				AlexDB.CreateAlexDAO(s).SaveGlobalPassword("pw");
+				s.Close();
+				Assert.False(SplashPasswordAccepted(""));
+				Assert.True(SplashPasswordAccepted("pw"));
 
 				AlEnv.LoadConfiguration();
 				ContainerEnv.AttachAlOptions(AlEnv.Options);
