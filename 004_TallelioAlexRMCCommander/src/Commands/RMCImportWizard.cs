@@ -612,6 +612,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
           rmc.Name = data.Name;
           rmc.IPAddress = IPAddress.Parse(data.Address.ToString());
           rmc.Model = RMCModel.Unknown;
+          rmc.MAC = new MACAddress(0);  // as a reload gives it; the RMC list shows every MAC
           dao.SaveRMC(rmc);
 
           // 情報取得失敗時に備えて、あらかじめ最低限の情報だけを保持しておく

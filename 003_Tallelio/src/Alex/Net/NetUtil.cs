@@ -184,6 +184,9 @@ namespace Tallelio.Alex.Net
 			int responseTime = Environment.TickCount - tickCountBegin;
 			if(completed) {
 				int bytesReceived = sock.EndReceiveFrom(ar, ref localEndPoint);
+				// On loopback the raw socket first reads the echo request it sent; the reply follows.
+				if(bytesReceived>21 && rcvData[20] == ICMP_ECHO)
+					bytesReceived = sock.ReceiveFrom(rcvData, ref localEndPoint);
 				// The reply starts with a 20-byte IPv4 header, so byte 20 is the ICMP type; 0 is
 				// an echo reply.
 				if(bytesReceived>21 && rcvData[20] == 0) {
