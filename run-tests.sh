@@ -3,7 +3,9 @@
 # The device tests reach two stand-in RMC devices on RMC_DEVICE and RMC_DEVICE2 (loopback; defaults below).
 set -eu
 cd "$(dirname "$0")"
-export MONO_IOMAP=all RMC_DEVICE=${RMC_DEVICE:-127.0.0.1} RMC_DEVICE2=${RMC_DEVICE2:-127.0.0.2}
+# Firebird keeps its embedded lock files in FIREBIRD_LOCK (default /tmp/firebird); a fresh folder per run
+# keeps runs from waiting on locks that another (or a killed) process left behind.
+export FIREBIRD_LOCK=$(mktemp -d) MONO_IOMAP=all RMC_DEVICE=${RMC_DEVICE:-127.0.0.1} RMC_DEVICE2=${RMC_DEVICE2:-127.0.0.2}
 dotnet build RMCCommander.sln
 dotnet build stubs/RmcDevice/RmcDevice.csproj
 exec 9>/tmp/rmc-device-$RMC_DEVICE.lock; flock 9   # one run at a time on these addresses
