@@ -82,9 +82,6 @@ namespace Tallelio.Alex
 				session.Close();
 			}
 			_connectionManager.Clear();
-			// Detach the pooled attachments here: left to the pool's own thread at process exit, the
-			// embedded engine's detach never returns and the process does not end.
-			FirebirdSql.Data.FirebirdClient.FbConnection.ClearAllPools();
 		}
 
 		public static void ReloadStringResource()

@@ -87,7 +87,7 @@ private const string alex_schema_insertSQL = "INSERT INTO alex_schema (schema_ve
 			_dbFile = string.Format("{0}/rmcc.fdb", appDataPath);
 			// ServerType=1 selects the embedded server, so the file is opened in-process with no
 			// separate database service.
-			_connectionString = "Database=" + _dbFile + ";" + "User=SYSDBA;Password=masterkey;" + "Dialect=3;ServerType=1;Charset=UNICODE_FSS;ClientLibrary=libfbclient.so.2";
+			_connectionString = "Database=" + _dbFile + ";" + "User=SYSDBA;Password=masterkey;" + "Dialect=3;ServerType=1;Charset=UNICODE_FSS;ClientLibrary=libfbclient.so.2;Pooling=false";
 
 			// The file's existence alone decides between creating a new schema and upgrading an
 			// existing one; a file left empty by a failed creation takes the upgrade path.
