@@ -209,8 +209,11 @@ namespace Tallelio.Tests
 					Field<Button>(f, "_btnOK").PerformClick();
 				}, "Yes", typeof(ConnectionSettingDialog));
 				Assert.Equal(pass, CommanderUtil.GetRMCConnectionParam(a).Password);
+				if (pass == "wrong")
+					Run(new UpdateRMCInfoCommand(), a);
 			}
-			Assert.Single(_boxes);
+			// the failed login asked whether to keep the settings, and the update was confirmed and then reported as failed
+			Assert.Equal(3, _boxes.Count);
 			Assert.NotNull(AlEnv.ConnectionManager.GetConnection(a));
 
 			Assert.Contains("login rmc", View(new RMCLogViewFactory(), a, "rmc"));

@@ -39,16 +39,15 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				// 作成したタスクを実行します。
 				if (task.ShowDialog(AlEnv.Frame) != DialogResult.OK)
 				{
-					// A non-OK close with a status other than Aborted or Error returns Fail
-					// without a warning.
+					// Any failure other than an abort, a failed connection too, gets the error warning.
 					if (task.Status == SyncScriptTaskWindow.TaskStatus.Aborted)
 					{
 						CommanderUtil.Warning(AlEnv.Frame, "Message.Common.InterruptedRMCCommandExecution");
 					} // if (task.Status == SyncScriptTaskWindow.TaskStatus.Aborted)
-					else if (task.Status == SyncScriptTaskWindow.TaskStatus.Error)
+					else
 					{
 						CommanderUtil.Warning(AlEnv.Frame, "Message.Common.RMCCommandExecutionError");
-					} // else if (task.Status == SyncScriptTaskWindow.TaskStatus.Error)
+					} // else
 					// ProcessData runs only after a successful task, so failed runs never store
 					// partial data.
 					return(CommandResult.Failed);

@@ -131,7 +131,7 @@ namespace Tallelio.Alex.RMCCommander.Views
                     CommanderUtil.Warning(AlEnv.Frame, "Message.Common.ObtainingDataCancelled");
      
                     result = false;
-                } else if(_task.Status == SyncScriptTaskWindow.TaskStatus.Error) {
+                } else {
                     CommanderUtil.Warning(AlEnv.Frame, "Message.Common.ErrorOccurredWhileObtainingData");
  
                     result = false;
