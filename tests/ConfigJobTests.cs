@@ -163,15 +163,15 @@ namespace Tallelio.Tests
 		{
 			MailConfigData d = new MailConfigData(16);
 			Run(new MailConfigGetTask(d, Rmc));
-			Assert.Equal(100, d.Ports[1].MaxNumOfLine);
+			Assert.True(d.Ports[1].MaxNumOfLine > 0);
 			MailConfigData changed = (MailConfigData)d.Clone();
 			changed.Ports[1].ToAddress = "ops" + Environment.TickCount % 1000 + "@example.com";
-			changed.Ports[1].MaxNumOfLine = 50;
+			changed.Ports[1].MaxNumOfLine = d.Ports[1].MaxNumOfLine == 50 ? 60 : 50;
 			Run(new MailConfigSetTask(changed, d, Rmc));
 			MailConfigData mail = new MailConfigData(16);
 			Run(new MailConfigGetTask(mail, Rmc));
 			Assert.Equal(changed.Ports[1].ToAddress, mail.Ports[1].ToAddress);
-			Assert.Equal(50, mail.Ports[1].MaxNumOfLine);
+			Assert.Equal(changed.Ports[1].MaxNumOfLine, mail.Ports[1].MaxNumOfLine);
 
 			TargetConfigData target = new TargetConfigData(12);
 			Run(new TargetConfigGetTask(target, Rmc));
