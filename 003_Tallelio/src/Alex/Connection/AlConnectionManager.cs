@@ -38,7 +38,7 @@ namespace Tallelio.Alex.Connection
 
 		public void Clear()
 		{
-			foreach(AlConnection c in _alConnectionToTag.Values) {
+			foreach(AlConnection c in _alConnectionToTag.Keys) {
 				new ConnectionCommandTarget(c.ConnectionTag.Connection).Disconnect();
 			}
 			_alConnectionToTag.Clear();
