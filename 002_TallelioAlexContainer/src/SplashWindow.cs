@@ -93,6 +93,16 @@ namespace Tallelio.Alex.Container
 		}
 
 		/// <summary>
+		/// Entry shows status text only once the window was activated; without a window manager
+		/// (Xvfb) no activation ever comes, so being shown counts as one.
+		/// </summary>
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
+			OnActivated(e);
+		}
+
+		/// <summary>
 		/// Closing the window is a cancel (after a good password it is disposed, not closed).
 		/// </summary>
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
