@@ -186,9 +186,14 @@ namespace Tallelio.Tests
 			Assert.Equal(CommandResult.Succeeded, Run(new RMCDeleteCommand(), b, "No"));
 			Assert.Equal(2, AlEnv.RMCTree.Children.Cast<object>().Count());
 			Assert.Equal(CommandResult.Succeeded, Run(new RMCDeleteCommand(), b));
+			// a rename in the tree (F2) is kept over a restart
+			Control tree = Field<Control>(Field<object>(AlEnv.Features.GetFeature(typeof(RMCTreeViewFactory)), "_view"), "_treeView");
+			object node = ((Crownwood.DotNetMagic.Controls.TreeControl)tree).Nodes[0].Nodes[0];
+			object edit = Activator.CreateInstance(typeof(Crownwood.DotNetMagic.Controls.LabelEditEventArgs), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] {node, "renamed"}, null);
+			tree.Parent.GetType().GetMethod("_treeView_AfterLabelEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree.Parent, new object[] {tree, edit});
 			Stop();
 			Start();
-			Assert.Equal("lab1", Find(Dev1).Name);
+			Assert.Equal("renamed", Find(Dev1).Name);
 			Assert.Single(AlEnv.RMCTree.Children);
 		}
 

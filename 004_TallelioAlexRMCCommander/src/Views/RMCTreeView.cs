@@ -433,6 +433,13 @@ namespace Tallelio.Alex.RMCCommander.Views
 			if(e.Node.Tag is RMC){
 				RMC rmc = (RMC)e.Node.Tag;
 				rmc.Name = e.Label;
+				// Saved at once, so the new name is still there after a restart.
+				AlexDBSession alexDB = AlexDB.CreateSession();
+				try{
+					AlexDB.CreateAlexDAO(alexDB).SaveRMC(rmc);
+				}finally{
+					alexDB.Close();
+				}
 				// Refresh notifies listeners, which rebuilds this tree with the new name.
 				AlEnv.RMCTree.Refresh();
 			} else {
