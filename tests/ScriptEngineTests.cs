@@ -135,15 +135,20 @@ public class ScriptEngineTests
 		Assert.Equal(new[] {"10.0.0.5", "com3", "com4", "MP200", "myrmc"}, got);
 	}
 
+	static RMCConnectionParam Param(RMC rmc) {
+		RMCConnectionParam p = new RMCConnectionParam(rmc);
+		p.Address = System.Net.IPAddress.Parse(System.Environment.GetEnvironmentVariable("RMC_DEVICE") ?? "127.0.0.1");
+		p.Method = AlexConnectionParam.ConnectionMethod.SSH1;
+		p.LoginAccount = p.Password = "rmc";
+		return p;
+	}
+
 	// End to end over SSH against the stand-in device (stubs/RmcDevice) at $RMC_DEVICE.
 	[Fact]
 	[Trait("Category", "Device")]
 	public void ScriptRunsOverSshAgainstTheDevice() {
 		RMC rmc = new RMC();
-		RMCConnectionParam p = new RMCConnectionParam(rmc);
-		p.Address = System.Net.IPAddress.Parse(System.Environment.GetEnvironmentVariable("RMC_DEVICE") ?? "127.0.0.1");
-		p.Method = AlexConnectionParam.ConnectionMethod.SSH1;
-		p.LoginAccount = p.Password = "rmc";
+		RMCConnectionParam p = Param(rmc);
 		AlConnection con = AlEnv.ConnectionManager.GetOrCreateConnection(null, rmc, p);
 		Assert.Same(con, AlEnv.ConnectionManager.GetOrCreateConnection(null, rmc, p));
 		Host h = Run(con, "rmc", Cmd("show hostname"));
@@ -155,5 +160,20 @@ public class ScriptEngineTests
 		Assert.True(con.ConnectionTag.IsTerminated);
 		for(int i=0; i<50 && AlEnv.ConnectionManager.GetConnection(rmc)!=null; i++) Thread.Sleep(100);
 		Assert.Null(AlEnv.ConnectionManager.GetConnection(rmc));
+	}
+
+	// The device closes every session about 1 s after "reload": the dead connection leaves the manager, the next one is fresh.
+	[Fact]
+	[Trait("Category", "Device")]
+	public void AfterReloadTheNextTaskGetsAFreshConnection() {
+		RMC rmc = new RMC();
+		AlConnection con = AlEnv.ConnectionManager.GetOrCreateConnection(null, rmc, Param(rmc));
+		Run(con, "rmc", Cmd("set no prompt"));
+		Run(con, "rmc", Cmd("reload"));
+		for(int i=0; i<50 && AlEnv.ConnectionManager.GetConnection(rmc)!=null; i++) Thread.Sleep(100);
+		Assert.True(con.ConnectionTag.IsTerminated);
+		AlConnection next = AlEnv.ConnectionManager.GetOrCreateConnection(null, rmc, Param(rmc));
+		Assert.NotSame(con, next);
+		Assert.Equal("finished", Run(next, "rmc", Cmd("show hostname")).End);
 	}
 }

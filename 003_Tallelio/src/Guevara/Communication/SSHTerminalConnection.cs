@@ -33,6 +33,8 @@ namespace Tallelio.Guevara.Communication
 			_client.Connect();
 			_stream = _client.CreateShellStream("vt100", 256, 25, 0, 0, 0x10000);
 			_stream.Closed += delegate { _closed.Set(); };
+			// A lost session (TCP closed, or a message SSH.NET cannot read) ends only the session, not the stream: end Read too.
+			_client.ErrorOccurred += delegate { _closed.Set(); _stream.Dispose(); };
 		}
 
 		public override bool Available {
