@@ -100,7 +100,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// 
 			this._lAddressRange.Location = new System.Drawing.Point(8, 56);
 			this._lAddressRange.Name = "_lAddressRange";
-			this._lAddressRange.Size = new System.Drawing.Size(64, 23);
+			this._lAddressRange.Size = new System.Drawing.Size(80, 23);
 			this._lAddressRange.TabIndex = 1;
 			this._lAddressRange.Text = "検索範囲";
 			this._lAddressRange.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
