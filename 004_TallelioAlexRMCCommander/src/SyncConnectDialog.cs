@@ -136,10 +136,10 @@ namespace Tallelio.Alex.RMCCommander
 				return base.ProcessDialogKey (keyData);
 		}
 
-		//Execute after the dialog is displayed
-		protected override void OnActivated(EventArgs e)
+		//Execute after the dialog is displayed (once: Activated comes again after a message box, and never without a window manager)
+		protected override void OnShown(EventArgs e)
 		{
-			base.OnActivated (e);
+			base.OnShown (e);
 			Connect();
 		}
 

@@ -61,7 +61,7 @@ namespace Tallelio.Guevara.Terminal
 		{
 			get {
 				if(_pitch.IsEmpty)
-					using(Graphics g = CreateGraphics()) _pitch = AlexUtil.MeasurePitch(g, Font);
+					using(Graphics g = Graphics.FromHwnd(IntPtr.Zero)) _pitch = AlexUtil.MeasurePitch(g, Font); // not CreateGraphics: a handle made before the pane has a parent never joins the tab (Mono)
 				return _pitch;
 			}
 		}
