@@ -210,6 +210,12 @@ namespace Tallelio.Guevara.Terminal
 			return base.IsInputKey(keyData);
 		}
 
+		// Every typed char is the terminal's, or a letter would open the menu with that mnemonic (Mono); Alt+letter still does.
+		protected override bool IsInputChar(char charCode)
+		{
+			return (ModifierKeys & Keys.Alt)==0;
+		}
+
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			base.OnKeyDown(e);
