@@ -217,17 +217,9 @@ namespace Tallelio.Alex.RMCCommander.Views
 			// Ports used as modem or console are skipped silently, with no terminal and no
 			// message.
 			if(port.UseType == UseType.Modem || port.UseType == UseType.SerialConsole) return;
-			SyncConnectDialog dlg = new SyncConnectDialog(port.Parent);
-			// A cancelled or failed connect both land in the warning branch, showing whatever
-			// ErrorMessage holds.
-			if(dlg.ShowDialog()==System.Windows.Forms.DialogResult.OK) {
-				
-				ConnectPortTerminalViewFactory factory = new ConnectPortTerminalViewFactory();
-				factory.ConnectionTag = dlg.ConnectionTag;
-				ViewCreationResult r = factory.CreateView(port,null);
-				if(r.result == CommandResult.Succeeded) AlEnv.AlexContainer.AddView(r);
-			}else
-				AlexUtil.Warning(AlEnv.Frame,dlg.ErrorMessage);
+			// The factory connects through its own SyncConnectDialog and warns on failure.
+			ViewCreationResult r = new ConnectPortTerminalViewFactory().CreateView(port,null);
+			if(r.result == CommandResult.Succeeded) AlEnv.AlexContainer.AddView(r);
 		}
 
 		private int _sortedColumn = -1;

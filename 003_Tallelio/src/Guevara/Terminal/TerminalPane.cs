@@ -219,8 +219,9 @@ namespace Tallelio.Guevara.Terminal
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			base.OnKeyDown(e);
-			// Ctrl+A, Ctrl+C and Ctrl+P are GuevaraView's select-all, copy and paste, not control codes.
-			_suppressKeyPress = e.Modifiers==Keys.Control && (e.KeyCode==Keys.A || e.KeyCode==Keys.C || e.KeyCode==Keys.P);
+			// Ctrl+A, Ctrl+C and Ctrl+P are GuevaraView's select-all, copy and paste, not control codes; Ctrl+] (the
+			// device's escape) is sent here, as Mono gives it no KeyPress.
+			_suppressKeyPress = e.Modifiers==Keys.Control && (e.KeyCode==Keys.A || e.KeyCode==Keys.C || e.KeyCode==Keys.P || e.KeyCode==Keys.OemCloseBrackets);
 			if(Connection==null) return;
 			string s = null;
 			switch(e.KeyCode) {
@@ -229,6 +230,7 @@ namespace Tallelio.Guevara.Terminal
 				case Keys.Right: s = "\u001b[C"; break;
 				case Keys.Left: s = "\u001b[D"; break;
 				case Keys.Delete: s = "\u007f"; break;
+				case Keys.OemCloseBrackets: if(e.Modifiers==Keys.Control) s = "\u001d"; break;
 			}
 			if(s!=null) { Send(s, ""); e.Handled = true; }
 		}
