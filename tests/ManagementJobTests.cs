@@ -186,9 +186,14 @@ namespace Tallelio.Tests
 			Assert.Equal(CommandResult.Succeeded, Run(new RMCDeleteCommand(), b, "No"));
 			Assert.Equal(2, AlEnv.RMCTree.Children.Cast<object>().Count());
 			Assert.Equal(CommandResult.Succeeded, Run(new RMCDeleteCommand(), b));
+			// a rename in the tree (F2) is kept over a restart
+			Control tree = Field<Control>(Field<object>(AlEnv.Features.GetFeature(typeof(RMCTreeViewFactory)), "_view"), "_treeView");
+			object node = ((Crownwood.DotNetMagic.Controls.TreeControl)tree).Nodes[0].Nodes[0];
+			object edit = Activator.CreateInstance(typeof(Crownwood.DotNetMagic.Controls.LabelEditEventArgs), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] {node, "renamed"}, null);
+			tree.Parent.GetType().GetMethod("_treeView_AfterLabelEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree.Parent, new object[] {tree, edit});
 			Stop();
 			Start();
-			Assert.Equal("lab1", Find(Dev1).Name);
+			Assert.Equal("renamed", Find(Dev1).Name);
 			Assert.Single(AlEnv.RMCTree.Children);
 		}
 
@@ -209,8 +214,11 @@ namespace Tallelio.Tests
 					Field<Button>(f, "_btnOK").PerformClick();
 				}, "Yes", typeof(ConnectionSettingDialog));
 				Assert.Equal(pass, CommanderUtil.GetRMCConnectionParam(a).Password);
+				if (pass == "wrong")
+					Run(new UpdateRMCInfoCommand(), a);
 			}
-			Assert.Single(_boxes);
+			// the failed login asked whether to keep the settings, and the update was confirmed and then reported as failed
+			Assert.Equal(3, _boxes.Count);
 			Assert.NotNull(AlEnv.ConnectionManager.GetConnection(a));
 
 			Assert.Contains("login rmc", View(new RMCLogViewFactory(), a, "rmc"));
