@@ -126,6 +126,7 @@ namespace Crownwood.DotNetMagic.Menus
 	// Context menu shown modally by TrackPopup.
 	public class PopupMenu
 	{
+		static ContextMenuStrip _open;
 		readonly MenuCommandCollection _commands = new MenuCommandCollection();
 		IntPtr _handle = IntPtr.Zero;
 
@@ -147,7 +148,13 @@ namespace Crownwood.DotNetMagic.Menus
 					return null;
 				bool open = true;
 				strip.Closed += delegate { open = false; };
+				if (_open != null)
+					_open.Close();
+				_open = strip;
 				strip.Show(screenPos);
+				// The control whose mouse event opened us still holds the capture (Mono: a pointer grab); release it.
+				strip.Capture = true;
+				strip.Capture = false;
 				_handle = strip.Handle;
 				try
 				{
@@ -160,6 +167,8 @@ namespace Crownwood.DotNetMagic.Menus
 				finally
 				{
 					_handle = IntPtr.Zero;
+					if (_open == strip)
+						_open = null;
 				}
 			}
 			if (chosen != null)
