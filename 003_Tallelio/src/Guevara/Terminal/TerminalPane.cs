@@ -61,7 +61,7 @@ namespace Tallelio.Guevara.Terminal
 		{
 			get {
 				if(_pitch.IsEmpty)
-					using(Graphics g = CreateGraphics()) _pitch = AlexUtil.MeasurePitch(g, Font);
+					using(Graphics g = Graphics.FromHwnd(IntPtr.Zero)) _pitch = AlexUtil.MeasurePitch(g, Font); // not CreateGraphics: a handle made before the pane has a parent never joins the tab (Mono)
 				return _pitch;
 			}
 		}
@@ -210,11 +210,18 @@ namespace Tallelio.Guevara.Terminal
 			return base.IsInputKey(keyData);
 		}
 
+		// Every typed char is the terminal's, or a letter would open the menu with that mnemonic (Mono); Alt+letter still does.
+		protected override bool IsInputChar(char charCode)
+		{
+			return (ModifierKeys & Keys.Alt)==0;
+		}
+
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			base.OnKeyDown(e);
-			// Ctrl+A, Ctrl+C and Ctrl+P are GuevaraView's select-all, copy and paste, not control codes.
-			_suppressKeyPress = e.Modifiers==Keys.Control && (e.KeyCode==Keys.A || e.KeyCode==Keys.C || e.KeyCode==Keys.P);
+			// Ctrl+A, Ctrl+C and Ctrl+P are GuevaraView's select-all, copy and paste, not control codes; Ctrl+] (the
+			// device's escape) is sent here, as Mono gives it no KeyPress.
+			_suppressKeyPress = e.Modifiers==Keys.Control && (e.KeyCode==Keys.A || e.KeyCode==Keys.C || e.KeyCode==Keys.P || e.KeyCode==Keys.OemCloseBrackets);
 			if(Connection==null) return;
 			string s = null;
 			switch(e.KeyCode) {
@@ -223,6 +230,7 @@ namespace Tallelio.Guevara.Terminal
 				case Keys.Right: s = "\u001b[C"; break;
 				case Keys.Left: s = "\u001b[D"; break;
 				case Keys.Delete: s = "\u007f"; break;
+				case Keys.OemCloseBrackets: if(e.Modifiers==Keys.Control) s = "\u001d"; break;
 			}
 			if(s!=null) { Send(s, ""); e.Handled = true; }
 		}
