@@ -52,6 +52,8 @@ namespace Tallelio.Tests
 			string oldHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 			System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
 			SynchronizationContext context = SynchronizationContext.Current;
+			Form frame = AlEnv.Frame;
+			AlEnv.Frame = null;	// the tasks' owner; another test may have left its own, disposed
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
 			ArrayList boxes = new ArrayList();
 			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
@@ -97,6 +99,7 @@ namespace Tallelio.Tests
 					new ConnectionCommandTarget(c.ConnectionTag.Connection).Disconnect();
 				for(int i=0; i<50 && open.Count>0; i++) { Application.DoEvents(); Thread.Sleep(100); }
 				AlEnv.AlexContainer = null;
+				AlEnv.Frame = frame;
 				closer.Dispose();
 				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldHome);
 				Thread.CurrentThread.CurrentUICulture = culture;
