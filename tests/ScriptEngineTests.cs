@@ -11,6 +11,8 @@ using Tallelio.Guevara.Communication;
 using VaraTerm;
 using Xunit;
 
+// With the other device tests: a reload here closes every session of the device, theirs too.
+[Collection("AlexDB")]
 public class ScriptEngineTests
 {
 	// Answers like the RMC CLI (shared/gaps/device.md §1): echo, CRLF, output lines, prompt; enable asks "password: ".
