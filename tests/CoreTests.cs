@@ -29,6 +29,36 @@ namespace Tallelio.Tests
 			Assert.Equal("x", new StringResources("No.Such.Table", typeof(AlexUtil).Assembly).GetString("x"));
 		}
 
+		[Fact]
+		public void StringTablesAnswerInJapaneseUnderJaJP()
+		{
+			CultureInfo saved = Thread.CurrentThread.CurrentUICulture;
+			Thread.CurrentThread.CurrentUICulture = new CultureInfo("ja-JP");
+			try{
+				Assert.Equal("パスワードが正しくありません。", ContainerEnv.Strings.GetString("Message.Main.InvalidPassword"));
+				Assert.Equal("オプション(&O)...", AlEnv.Strings.GetString("Menu.AlexOptionDialog"));
+				Assert.Equal("RMCの追加(&A)...", CommanderEnv.Strings.GetString("Menu.AddRMC"));
+			}
+			finally{
+				Thread.CurrentThread.CurrentUICulture = saved;
+			}
+		}
+
+		[Fact]
+		public void IPAddressCtrlReadsAnEmptyFieldAsZeroAndABadOneAsNoAddress()
+		{
+			Tallelio.Alex.Controls.IPAddressCtrl ctrl = new Tallelio.Alex.Controls.IPAddressCtrl();
+			TextBox[] fields = (TextBox[])typeof(Tallelio.Alex.Controls.IPAddressCtrl).GetField("_fields", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
+			Assert.Null(ctrl.Address);
+			fields[0].Text = "127"; fields[1].Text = "0";
+			Assert.Equal("127.0.0.0", ctrl.Address.ToString());
+			fields[3].Text = "256";
+			Assert.Null(ctrl.Address);
+			fields[3].Text = "x";
+			Assert.Null(ctrl.Address);
+			ctrl.Dispose();
+		}
+
 		class Target : Form
 		{
 			public int Thread, Msg;
@@ -119,6 +149,7 @@ namespace Tallelio.Tests
 			finally{
 				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldHome);
 				Thread.CurrentThread.CurrentUICulture = culture;
+				CultureInfo.DefaultThreadCurrentUICulture = null;
 				AlexDB.InitializeDatabase(_db.Dir);
 			}
 		}

@@ -21,6 +21,14 @@ namespace Tallelio.Alex.Container
 		{
 			_owner = owner;
 			InitializeComponent();
+			SetTexts();
+		}
+
+		/// <summary>
+		/// Read again at each status message: the window is made before Entry has loaded the chosen language.
+		/// </summary>
+		private void SetTexts()
+		{
 			_lblPassword.Text = ContainerEnv.Strings.GetString("Form.SplashWindow._lblPassword");
 			_btnOK.Text = ContainerEnv.Strings.GetString("Form.SplashWindow._btnOK");
 			_btnCancel.Text = ContainerEnv.Strings.GetString("Form.SplashWindow._btnCancel");
@@ -45,6 +53,7 @@ namespace Tallelio.Alex.Container
 			this._txtPassword.PasswordChar = '*';
 			this._txtPassword.Size = new System.Drawing.Size(200, 20);
 			this._txtPassword.TabIndex = 0;
+			this._txtPassword.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OnPasswordKeyDown);
 			this._btnOK.Location = new System.Drawing.Point(184, 104);
 			this._btnOK.TabIndex = 1;
 			this._btnOK.Click += new System.EventHandler(this.OnOK);
@@ -69,6 +78,7 @@ namespace Tallelio.Alex.Container
 		public void SetStatusMessage(string message)
 		{
 			_lblStatus.Text = message;
+			SetTexts();
 		}
 
 		/// <summary>
@@ -85,6 +95,17 @@ namespace Tallelio.Alex.Container
 		{
 			_txtPassword.Enabled = _btnOK.Enabled = false;
 			_owner.OnNotifyPassword(_txtPassword.Text);
+		}
+
+		/// <summary>
+		/// Enter in the password box is OK: Entry runs this window in its own DoEvents loop, where Mono
+		/// does not apply AcceptButton.
+		/// </summary>
+		private void OnPasswordKeyDown(object sender, KeyEventArgs e)
+		{
+			if(e.KeyCode != Keys.Enter || !_btnOK.Enabled) return;
+			e.Handled = e.SuppressKeyPress = true;
+			OnOK(sender, e);
 		}
 
 		private void OnCancel(object sender, EventArgs e)

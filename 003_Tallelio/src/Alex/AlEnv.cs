@@ -68,8 +68,11 @@ namespace Tallelio.Alex
 			finally{
 				session.Close();
 			}
-			if(_options.GetOptionValue("alex.language", null) != null)
+			if(_options.GetOptionValue("alex.language", null) != null){
 				Thread.CurrentThread.CurrentUICulture = Language == "japanese" ? new CultureInfo("ja-JP") : CultureInfo.InvariantCulture;
+				// Threads of their own (the start window's, the tasks') follow the same choice.
+				CultureInfo.DefaultThreadCurrentUICulture = Thread.CurrentThread.CurrentUICulture;
+			}
 		}
 
 		public static void SaveState()

@@ -1236,10 +1236,13 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// メールポート情報を再セット
 			for(int i = 0; i < _data.Ports.Length; i++)
 			{
-				// Only the port list is copied from the controls here; the other fields of _data
-				// are sent as they already are.
 				_data.Ports[i] = ((MailListViewItem)(_lvMailPort.Items[i])).PortInfo;
 			}
+			// The settings area is copied as OK does, so the save sends what OK would send.
+			_data.IsCertificationEnabled = _chkMailCertificationEnabled.Checked;
+			_data.IsRelayHostEnabled = _chkRelayHostEnabled.Checked;
+			if (_data.IsRelayHostEnabled)
+				_data.RelayHost = _cbRelayHost.Text.Trim();
 
 			MailConfigSetTask setTask = new MailConfigSetTask(_data, _loadedData, _rmc);
 			try

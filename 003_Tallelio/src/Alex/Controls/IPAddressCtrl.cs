@@ -6,7 +6,8 @@ using System.Windows.Forms;
 namespace Tallelio.Alex.Controls
 {
 	/// <summary>
-	/// IPv4 entry box: four octet fields. Address is null while the box is blank or invalid.
+	/// IPv4 entry box: four octet fields. Address is null while the box is blank or a field is not a number
+	/// from 0 to 255; an empty field of a partly filled box reads as 0, as in the Windows IP address control.
 	/// </summary>
 	public class IPAddressCtrl : UserControl
 	{
@@ -53,9 +54,10 @@ namespace Tallelio.Alex.Controls
 		public IPAddress Address
 		{
 			get {
+				if(IsBlank) return null;
 				byte[] b = new byte[4];
 				for(int i = 0; i < 4; i++)
-					if(!Byte.TryParse(_fields[i].Text.Trim(), out b[i]))
+					if(_fields[i].Text.Trim().Length > 0 && !Byte.TryParse(_fields[i].Text.Trim(), out b[i]))
 						return null;
 				return new IPAddress(b);
 			}
