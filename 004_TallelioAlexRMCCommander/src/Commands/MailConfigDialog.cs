@@ -1082,23 +1082,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
             }
 
 			// RMC設定変更
-			// メールポートの情報を再セット
-			for(int i = 0; i < _data.Ports.Length; i++)
-			{
-				// List items are in the same order as _data.Ports because SetDataToMailPortField
-				// adds them by index, so position i maps back to port i.
-				_data.Ports[i] = ((MailListViewItem)(_lvMailPort.Items[i])).PortInfo;
-			}
-			
-			// 設定領域の情報をセット
-			_data.IsCertificationEnabled = _chkMailCertificationEnabled.Checked;
-			_data.IsRelayHostEnabled = _chkRelayHostEnabled.Checked;
-			if (_data.IsRelayHostEnabled)
-			{
-				// When relay is disabled, RelayHost is left as it was in _data and only the
-				// enabled flag changes.
-				_data.RelayHost = _cbRelayHost.Text.Trim();
-			}
+			SetControlValuesToData();
 
 			// The set task receives both the edited data and the snapshot loaded when the dialog
 			// opened.
@@ -1226,6 +1210,30 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 		// メール設定更新メソッド -------------------------------------------------------------
 
+		/// <summary>
+		/// Copies the port list and the settings area from the controls into _data.
+		/// </summary>
+		private void SetControlValuesToData()
+		{
+			// メールポートの情報を再セット
+			for(int i = 0; i < _data.Ports.Length; i++)
+			{
+				// List items are in the same order as _data.Ports because SetDataToMailPortField
+				// adds them by index, so position i maps back to port i.
+				_data.Ports[i] = ((MailListViewItem)(_lvMailPort.Items[i])).PortInfo;
+			}
+			
+			// 設定領域の情報をセット
+			_data.IsCertificationEnabled = _chkMailCertificationEnabled.Checked;
+			_data.IsRelayHostEnabled = _chkRelayHostEnabled.Checked;
+			if (_data.IsRelayHostEnabled)
+			{
+				// When relay is disabled, RelayHost is left as it was in _data and only the
+				// enabled flag changes.
+				_data.RelayHost = _cbRelayHost.Text.Trim();
+			}
+		}
+
         /// <summary>
         /// メール設定を更新する。
         /// RMCへメール設定情報を反映する。
@@ -1233,16 +1241,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
         /// <returns>反映に成功した場合は true</returns>
 		private bool ExecMailConfigSetTask()
 		{
-			// メールポート情報を再セット
-			for(int i = 0; i < _data.Ports.Length; i++)
-			{
-				_data.Ports[i] = ((MailListViewItem)(_lvMailPort.Items[i])).PortInfo;
-			}
-			// The settings area is copied as OK does, so the save sends what OK would send.
-			_data.IsCertificationEnabled = _chkMailCertificationEnabled.Checked;
-			_data.IsRelayHostEnabled = _chkRelayHostEnabled.Checked;
-			if (_data.IsRelayHostEnabled)
-				_data.RelayHost = _cbRelayHost.Text.Trim();
+			// Copies the controls as OK does, so the save sends what OK would send.
+			SetControlValuesToData();
 
 			MailConfigSetTask setTask = new MailConfigSetTask(_data, _loadedData, _rmc);
 			try
