@@ -141,7 +141,7 @@ namespace Crownwood.DotNetMagic.Menus
 		public MenuCommand TrackPopup(Point screenPos)
 		{
 			MenuCommand chosen = null;
-			using (ContextMenuStrip strip = new ContextMenuStrip())
+			using (PopupStrip strip = new PopupStrip())
 			{
 				MenuBuilder.Fill(strip.Items, _commands, delegate(MenuCommand c) { chosen = c; });
 				if (strip.Items.Count == 0)
@@ -156,6 +156,7 @@ namespace Crownwood.DotNetMagic.Menus
 				strip.Capture = true;
 				strip.Capture = false;
 				_handle = strip.Handle;
+				Application.AddMessageFilter(strip);
 				try
 				{
 					while (open && !strip.IsDisposed)
@@ -166,6 +167,7 @@ namespace Crownwood.DotNetMagic.Menus
 				}
 				finally
 				{
+					Application.RemoveMessageFilter(strip);
 					_handle = IntPtr.Zero;
 					if (_open == strip)
 						_open = null;
@@ -174,6 +176,37 @@ namespace Crownwood.DotNetMagic.Menus
 			if (chosen != null)
 				chosen.OnClick();
 			return chosen;
+		}
+	}
+
+	// Mono closes an open drop-down on an outside click or Escape only in Application.Run's loop, not in the
+	// DoEvents loop of TrackPopup; as a message filter, this strip does it there and swallows that click or key.
+	class PopupStrip : ContextMenuStrip, IMessageFilter
+	{
+		const int WM_KEYDOWN = 0x100, WM_LBUTTONDOWN = 0x201, WM_RBUTTONDOWN = 0x204, WM_MBUTTONDOWN = 0x207;
+		const int WM_NCLBUTTONDOWN = 0xA1, WM_NCRBUTTONDOWN = 0xA4, WM_NCMBUTTONDOWN = 0xA7;
+
+		public bool PreFilterMessage(ref Message m)
+		{
+			bool click = m.Msg == WM_LBUTTONDOWN || m.Msg == WM_RBUTTONDOWN || m.Msg == WM_MBUTTONDOWN
+				|| m.Msg == WM_NCLBUTTONDOWN || m.Msg == WM_NCRBUTTONDOWN || m.Msg == WM_NCMBUTTONDOWN;
+			bool outsideClick = click && !IsOwnDropDown(Control.FromHandle(m.HWnd));
+			bool escape = m.Msg == WM_KEYDOWN && ((Keys)(int)m.WParam & Keys.KeyCode) == Keys.Escape;
+			if (!outsideClick && !escape)
+				return false;
+			// Escape as Mono's own loop hands it on: it also ends the keyboard capture that hovering an item gives the strip.
+			ProcessDialogKey(Keys.Escape);
+			Close(outsideClick ? ToolStripDropDownCloseReason.AppClicked : ToolStripDropDownCloseReason.Keyboard);
+			return true;
+		}
+
+		// This strip or one of its submenus' drop-downs.
+		bool IsOwnDropDown(Control c)
+		{
+			ToolStripDropDown dropDown = c as ToolStripDropDown;
+			while (dropDown != null && dropDown != this)
+				dropDown = dropDown.OwnerItem != null ? dropDown.OwnerItem.Owner as ToolStripDropDown : null;
+			return dropDown != null;
 		}
 	}
 
