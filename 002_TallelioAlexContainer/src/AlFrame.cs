@@ -557,11 +557,6 @@ namespace Tallelio.Alex.Container
 		}
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			if(keyData == (Keys)(Keys.V|Keys.Alt))
-			{
-				MessageBox.Show( "Alt+V" );
-				return true;
-			}
 			return base.ProcessCmdKey(ref msg, keyData);
 		}
 
