@@ -390,18 +390,18 @@ private const string alex_schema_insertSQL = "INSERT INTO alex_schema (schema_ve
 		}
 		
 		/// <summary>
-		/// 指定された接続がオープンしているか判定します。
+		/// 指定された接続がクローズしているか判定します。
 		/// </summary>
 		public bool IsClosed 
 		{ 
 			get 
 			{ 
 				if (_conn == null)
-					return false;
-				if (_conn.State == ConnectionState.Closed) 
-					return false;
-				else 
 					return true;
+				if (_conn.State == ConnectionState.Closed) 
+					return true;
+				else 
+					return false;
 			} 
 		}
 		/// <summary>
