@@ -61,7 +61,7 @@ namespace Tallelio.Alex.Features
 				if(f.Target == target){
 					child = f.ConstructMenu();
 					child.TargetObject = objs;
-					SetClickEventHandler(child, null);
+					SetClickEventHandler(child, objs);
 					temp.Add(child);
 				}
 			}
@@ -71,6 +71,7 @@ namespace Tallelio.Alex.Features
 		}
 
 		private void SetClickEventHandler(AlMenuItem menu, AlexObject[] targets){
+			menu.Click-=new EventHandler(OnMenu);
 			menu.Click+=new EventHandler(OnMenu); 
 			menu.TargetObject=targets;
 			foreach(MenuCommand child in menu.MenuCommands){
