@@ -381,6 +381,7 @@ namespace Tallelio.Alex.Scripting
 					}
 				} catch(Exception) {
 					_connection.RemoveEventReceiver(this); //処理中の回線で切断された場合
+					if(_host!=null) _host.Error(_currentCommand);
 				}
 			}
 		}
