@@ -146,7 +146,7 @@ namespace Tallelio.Alex.Views
 						rline = rline.NextLine;
 						if(rline==null)break;
 					}
-					param.lineFrom = _document.FirstLine.ID;
+					param.lineFrom = _document.TopLine.ID;
 					// lineTo is capped at one past the last line, so a short document renders
 					// fewer rows than the pane height.
 					param.lineTo   = Math.Min(_document.LastLine.ID+1,param.lineFrom+this._currentHeight);
@@ -179,10 +179,10 @@ namespace Tallelio.Alex.Views
 				}
 				if(param.lineFrom<=_document.LastLine.ID){
 				
-					float by = _charHeight * param.lineFrom;
+					float by = 0;
 					for(int i2=param.lineFrom;i2<param.lineTo;i2++){
-						if(i2>=lines.Count)break;
-						AlLine l =(AlLine)lines[i2];
+						if(i2-param.lineFrom>=lines.Count)break;
+						AlLine l =(AlLine)lines[i2-param.lineFrom];
 						l.Render( graphics, _profile, 0, by );
 						by += this._charHeight;
 					}
