@@ -355,13 +355,13 @@ namespace Tallelio.Alex.Views
 		/// </summary>
 		private void GuevaraView_KeyDown(object sender, KeyEventArgs e)
 		{
-			// Ctrl+A selects all, Ctrl+C copies through the global target, and Ctrl+P pastes to
+			// Ctrl+A selects all, Ctrl+C copies through the global target, and Ctrl+V pastes to
 			// the connection.
 			if( e.KeyCode==Keys.A && e.Modifiers==Keys.Control )
 				new ConnectionCommandTarget(Connection).SelectAll();
 			else if( e.KeyCode==Keys.C && e.Modifiers==Keys.Control )
 				GEnv.GlobalCommandTarget.Copy();
-			else if( e.KeyCode==Keys.P && e.Modifiers==Keys.Control )
+			else if( e.KeyCode==Keys.V && e.Modifiers==Keys.Control )
 				new ConnectionCommandTarget(Connection).Paste();
 		}
 	}
