@@ -40,14 +40,15 @@ namespace Tallelio.Alex.Views
 		public override ViewCreationResult CreateView(AlexObject target, string command_id)
 		{
 			string title = null;
+			ConnectionTag ct = _ct;
 			if( target is RMC )
 			{
 				RMC rmc = (RMC)target;
 				title = rmc.Name;
 				// The connection is made only when no ConnectionTag was set beforehand. A tag
 				// assigned through the property is reused as it is.
-				if( _ct==null )
-					_ct = ConnectToRMC(rmc);
+				if( ct==null )
+					ct = ConnectToRMC(rmc);
 			}
 			else if( target is RMCPort )
 			{
@@ -56,10 +57,10 @@ namespace Tallelio.Alex.Views
 				// "rmc01 - port2".
 				title = string.Format("{0} - {1}", port.Parent.Name, port.ObjectName);
 
-				if( _ct==null )
-					_ct = ConnectToPort(port);
+				if( ct==null )
+					ct = ConnectToPort(port);
 
-				if( _ct!=null && !_ct.IsTerminated )
+				if( ct!=null && !ct.IsTerminated )
 				{
 					// This waits a fixed second after connecting, before the port command is
 					// written. The command is only sent when a connection exists and has not
@@ -68,22 +69,22 @@ namespace Tallelio.Alex.Views
 					// A port numbered 2 gives "connect com2" followed by a carriage return. The
 					// carriage return matches the CR newline mode set on the connection.
 					string cmd = "connect com"+port.PortNumber+"\r";
-					_ct.Connection.WriteChars(cmd.ToCharArray());
+					ct.Connection.WriteChars(cmd.ToCharArray());
 				}
 			}
 
 			ViewCreationResult ret = new ViewCreationResult();
-			if( _ct!=null )
+			if( ct!=null )
 			{
 				// The terminal is registered with the global command target before the view is
 				// attached. The view is created only on this success path.
-				GEnv.GlobalCommandTarget.AddNewTerminal(_ct);
+				GEnv.GlobalCommandTarget.AddNewTerminal(ct);
 				GuevaraView view = new GuevaraView();
 				
 				// The receiver is set before Attach. From then on a disconnect hides this pane
 				// through the container.
-				_ct.EventReceiver = new GuevaraViewEventReceiver(view);
-				view.Attach(_ct);
+				ct.EventReceiver = new GuevaraViewEventReceiver(view);
+				view.Attach(ct);
 				view.FakeVisible = true;
 				ret.position = ViewPosition.Inner;
 				ret.result = CommandResult.Succeeded;
