@@ -49,12 +49,12 @@ namespace UtilityLibrary.Win32
     public struct BITMAP // From WinGDI.h
     {
         /// <summary>
-        /// These fields are long, 8 bytes in C#, where the native fields are 4 bytes.
+        /// These fields are int, 4 bytes in C#, matching the native 4-byte fields.
         /// </summary>
-        public long bmType;
-        public long bmWidth;
-        public long bmHeight;
-        public long bmWidthBytes;
+        public int bmType;
+        public int bmWidth;
+        public int bmHeight;
+        public int bmWidthBytes;
         public short bmPlanes;
         public short bmBitsPixel;
         public IntPtr bmBits;
