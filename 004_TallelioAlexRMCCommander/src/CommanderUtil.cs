@@ -72,8 +72,8 @@ namespace Tallelio.Alex.RMCCommander {
 		}
 
 		/// <summary>
-		/// If CreateSession throws, session is still null and the finally block throws
-		/// NullReferenceException, which hides the first error.
+		/// If CreateSession throws, session is still null and the finally block skips closing it,
+		/// so the first error propagates.
 		/// </summary>
 		public static RMCConnectionParam GetRMCConnectionParam(RMC rmc) {
 			RMCConnectionParam cp= null;
@@ -83,7 +83,7 @@ namespace Tallelio.Alex.RMCCommander {
 				IAlexDAO dao = AlexDB.CreateAlexDAO(session);
 				cp = dao.LoadRMCConnectionParam(rmc);
 			}finally {
-				session.Close();
+				if(session != null) session.Close();
 			}
 			return cp;
 		}
@@ -108,11 +108,11 @@ namespace Tallelio.Alex.RMCCommander {
 				tree.Refresh();
 				session.Commit();
 			} catch(Exception ex) {
-				session.Rollback();
+				if(session != null) session.Rollback();
 				// Rethrowing with "throw ex" resets the exception's stack trace to this line.
 				throw ex;
 			}finally {
-				session.Close();
+				if(session != null) session.Close();
 			}
 		}
 
