@@ -433,9 +433,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 			try{
 				int port = System.Int32.Parse(_cbPort.Text);
-				// Accepts 0 through 32767, so 65000 is rejected; non-numeric text makes Parse
+				// Accepts 0 through 65535; non-numeric text makes Parse
 				// throw and gets the same warning.
-				if(port < 0 || port > 32767){
+				if(port < 0 || port > 65535){
 					throw new Exception();
 				}
 			}
