@@ -426,8 +426,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// The host name cannot be empty after validation, so only the banner can become null
 			// here.
 			_data.Banner = (_txtBanner.Text.Trim().Length == 0 ? null : _txtBanner.Text.Trim());
-			_data.Language = _cbLanguage.SelectedItem.ToString();
-			_data.EscapeCharacter1 = _cbEscapeKey.SelectedItem.ToString();
+			_data.Language = (_cbLanguage.SelectedItem == null ? _loadedData.Language : _cbLanguage.SelectedItem.ToString());
+			_data.EscapeCharacter1 = (_cbEscapeKey.SelectedItem == null ? _loadedData.EscapeCharacter1 : _cbEscapeKey.SelectedItem.ToString());
 			// The escape character is not validated and may be empty.
 			_data.EscapeCharacter2 = _txtEscapeCharacter.Text.Trim();
 			_data.ExecTimeout = int.Parse(_txtLoginTimeout.Text.Trim());
