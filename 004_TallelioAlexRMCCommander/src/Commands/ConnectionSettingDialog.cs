@@ -701,14 +701,16 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			}
 			catch(Exception)
 			{
-				session.Rollback();
+				if(session != null)
+					session.Rollback();
 				CommanderUtil.Warning(AlEnv.Frame, "Message.ConnectionSettingDialog.UpdateError");
 
 				DialogResult = DialogResult.Cancel;
 			}
 			finally
 			{
-				session.Close();
+				if(session != null)
+					session.Close();
 			}
 
 			Close();
