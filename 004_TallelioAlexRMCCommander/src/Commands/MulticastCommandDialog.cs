@@ -438,6 +438,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				RMCConnectionParam param = CommanderUtil.GetRMCConnectionParam((RMC)_targets[_processingIndex]);
 				AlConnection connection = AlEnv.ConnectionManager.GetOrCreateConnection(AlEnv.Frame, _targets[_processingIndex], param);
 				if(connection == null) {
+					ProcessNext();
 					return;
 				}
 
