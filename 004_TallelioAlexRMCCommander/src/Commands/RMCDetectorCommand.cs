@@ -83,15 +83,17 @@ namespace Tallelio.Alex.RMCCommander.Commands
 						catch(Exception)
 						{
 							// If CreateSession itself throws, session is still null here and in
-							// the finally block, so these calls throw too.
-							session.Rollback();
+							// the finally block, so these calls are skipped.
+							if(session != null)
+								session.Rollback();
 							// エラー
 							CommanderUtil.Warning(AlEnv.Frame, "Message.AddRMCDialog.RegistrationError");
 							return CommandResult.Failed;
 						}
 						finally
 						{
-							session.Close();
+							if(session != null)
+								session.Close();
 						}
 						return CommandResult.Succeeded;
 					}
