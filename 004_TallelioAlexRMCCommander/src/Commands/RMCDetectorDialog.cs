@@ -191,6 +191,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 		void OnCancel(object sender, EventArgs args)
 		{
+			_detector.Detect -= new DetectEventHandler(RMCDetector_Detect);
+			_detector.Progress -= new DetectProgressEventHandler(RMCDetector_Progress);
+			_detector.Finish -= new DetectFinishEventHandler(RMCDetector_Finish);
 			DialogResult = DialogResult.Cancel;
 			Close();
 		}
