@@ -684,10 +684,14 @@ namespace Tallelio.Alex.RMCCommander.Commands {
 
           this._progressBar.Value += 1;
         }
-      }catch(Exception) {
-        session.Rollback();
+      }catch(Exception ex) {
+        if(session != null)
+          session.Rollback();
+        this._lblFinished.Text = ex.Message;
+        MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
       }finally {
-        session.Close();
+        if(session != null)
+          session.Close();
       }
       
       AlEnv.RMCTree.Refresh();
