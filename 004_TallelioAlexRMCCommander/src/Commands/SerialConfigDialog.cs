@@ -700,19 +700,20 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			SerialConfigData.PortInfo info = new SerialConfigData.PortInfo(
 				_currentListViewItem.PortInfo.PortNumber);
 			info.Description = this._txtDescription.Text;
-			// Every combo must have a selection here, because SelectedItem is read without a null
-			// check.
-			string valueStr = _cbSpeed.SelectedItem.ToString();
+			// A combo with no selection gives an empty string, and the port's current value is
+			// kept for that field.
+			SerialConfigData.PortInfo current = _currentListViewItem.PortInfo;
+			string valueStr = Convert.ToString(_cbSpeed.SelectedItem);
 			// This drops the 4-character " bps" suffix, so "115200 bps" becomes 115200.
-			info.Speed = int.Parse(valueStr.Substring(0, valueStr.Length - 4));
-			valueStr = _cbCSize.SelectedItem.ToString();
-			info.CSize = int.Parse(valueStr.Substring(0, 1));
-			valueStr = _cbParity.SelectedItem.ToString();
-			info.Parity = ComPortUtil.StringToParity(valueStr);
-			valueStr = _cbFlowControl.SelectedItem.ToString();
-			info.FlowControl = ComPortUtil.StringToFlowControl(valueStr);
-			valueStr = _cbStopBit.SelectedItem.ToString();
-			info.StopBit = int.Parse(valueStr.Substring(0, 1));
+			info.Speed = valueStr.Length == 0 ? current.Speed : int.Parse(valueStr.Substring(0, valueStr.Length - 4));
+			valueStr = Convert.ToString(_cbCSize.SelectedItem);
+			info.CSize = valueStr.Length == 0 ? current.CSize : int.Parse(valueStr.Substring(0, 1));
+			valueStr = Convert.ToString(_cbParity.SelectedItem);
+			info.Parity = valueStr.Length == 0 ? current.Parity : ComPortUtil.StringToParity(valueStr);
+			valueStr = Convert.ToString(_cbFlowControl.SelectedItem);
+			info.FlowControl = valueStr.Length == 0 ? current.FlowControl : ComPortUtil.StringToFlowControl(valueStr);
+			valueStr = Convert.ToString(_cbStopBit.SelectedItem);
+			info.StopBit = valueStr.Length == 0 ? current.StopBit : int.Parse(valueStr.Substring(0, 1));
 			// Models other than RMCMP200 always store device use.
 			if(_rmc.Model == RMCModel.MP200)
 			{
