@@ -1700,8 +1700,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			// Empty inputs are stored as null. The description is kept untrimmed, while the login
 			// name and the argument are trimmed first.
 			updateInfo.Description = (val.Length == 0) ? null : val;
-            // Requires a target type to be selected in the combo box.
-            val = _cbTargetType.SelectedItem.ToString();
+            // With no target type selected in the combo box, the port's current type is kept.
+            val = Convert.ToString(_cbTargetType.SelectedItem == null ? _currentBaseListViewItem.PortInfo.TargetType : _cbTargetType.SelectedItem);
 			updateInfo.TargetType = (val.Length == 0) ? null : val;
 			val = _txtTargetLoginName.Text.Trim();
 			updateInfo.TargetLoginName = (val.Length == 0) ? null : val;
@@ -1884,8 +1884,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		/// </summary>
 		private void _txtTargetLoginPassword_LostFocus(object sender, System.EventArgs e)
 		{
-			// Relies on a selected row. The box sits in _grpBase, which the shown code disables
-			// each time _currentBaseListViewItem is set to null.
+			// Needs a selected row. Focus can leave the box after the selection is cleared, and
+			// then there is nothing to compare with.
+			if(_currentBaseListViewItem == null) return;
 			TargetConfigData.PortInfo data = _currentBaseListViewItem.PortInfo;
 			string currentPassword = _txtTargetLoginPassword.Text;
 
@@ -1923,6 +1924,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		/// </summary>
 		private void _txtTargetEnablePassword_LostFocus(object sender, System.EventArgs e)
 		{
+			if(_currentBaseListViewItem == null) return;
 			TargetConfigData.PortInfo data = _currentBaseListViewItem.PortInfo;
 			string currentPassword = _txtTargetEnablePassword.Text;
 
