@@ -124,7 +124,7 @@ namespace Tallelio.Alex.RMCCommander
         private void PHMacAddress(string value)
         {
             // MAC address         : 000E186100F1,
-            string strMac = value.Substring(0, 17);
+            string strMac = value.Substring(0, Math.Min(17, value.Length));
 
             try
             {
