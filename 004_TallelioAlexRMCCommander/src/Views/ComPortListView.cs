@@ -64,6 +64,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 
 		protected override void Dispose( bool disposing ) {
 			if( disposing ) {
+				((RMCTree)AlEnv.RMCTree).RemoveEventListener(this);
 				if (components != null) 
 				{
 					components.Dispose();
