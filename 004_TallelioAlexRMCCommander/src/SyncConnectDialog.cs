@@ -153,7 +153,7 @@ namespace Tallelio.Alex.RMCCommander
 				cp = dao.LoadRMCConnectionParam(rmc);
 			}
 			finally{
-				s.Close();
+				if(s != null) s.Close();
 			}
 			return cp;
 		}

@@ -59,9 +59,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
                     ProcessCommand(rmc,command_id);
                 }
             }finally {
-                // If CreateSession throws, session is still null here, and this line raises a
-                // NullReferenceException that hides the original exception.
-                session.Close();
+                if(session != null) session.Close();
             }
             AlEnv.RMCTree.Refresh();
             return CommandResult.Succeeded;

@@ -182,7 +182,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 				IAlexDAO dao = Tallelio.Alex.Data.AlexDB.CreateAlexDAO(alexDB);
 				_treeState = dao.LoadRMCTreeState();
 			}finally{
-				alexDB.Close();
+				if(alexDB != null) alexDB.Close();
 			}
 			
 			//Delegateに関数をセットしている
@@ -222,7 +222,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 				IAlexDAO dao = Tallelio.Alex.Data.AlexDB.CreateAlexDAO(alexDB);
 				_treeState = dao.LoadRMCTreeState();
 			}finally{
-				alexDB.Close();
+				if(alexDB != null) alexDB.Close();
 			}
 			
 		}
@@ -259,7 +259,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 				IAlexDAO dao = Tallelio.Alex.Data.AlexDB.CreateAlexDAO(alexDB);
 				dao.SaveRMCTreeState(_treeState);
 			}finally{
-				alexDB.Close();
+				if(alexDB != null) alexDB.Close();
 			}
 		}		
 

@@ -209,7 +209,7 @@ namespace Tallelio.Alex.Commands
 				else
 					return false;
 			} finally {
-				session.Close();
+				if(session != null) session.Close();
 			}
 		}
 
@@ -221,7 +221,7 @@ namespace Tallelio.Alex.Commands
 				IAlexDAO dao = AlexDB.CreateAlexDAO(session);
 				dao.SaveGlobalPassword(newpass);
 			} finally {
-				session.Close();
+				if(session != null) session.Close();
 			}
 		}
 	}
