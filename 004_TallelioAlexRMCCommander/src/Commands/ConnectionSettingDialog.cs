@@ -548,9 +548,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			try
 			{
 				// Empty, non-numeric or out-of-range text makes Parse throw, and the catch reports
-				// that the same way as a port outside 0 to 32767 inclusive.
+				// that the same way as a port outside 0 to 65535 inclusive.
 				int p = Int32.Parse(_cbPort.Text);
-				if(p < 0 || p > 32767)
+				if(p < 0 || p > 65535)
 					throw new Exception();
 			}
 			catch(Exception)
