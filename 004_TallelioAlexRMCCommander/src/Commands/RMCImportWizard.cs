@@ -875,7 +875,7 @@ namespace Tallelio.Alex.RMCCommander.Commands {
       private void PHMacAddress(string value) {
         // The MAC is taken as its first 17 characters. For example, 00:11:22:33:44:55 is 6 pairs
         // plus 5 separators, or 17 characters. Anything after that on the line is ignored.
-        string mac = value.Substring(0, 17);
+        string mac = value.Substring(0, Math.Min(17, value.Length));
         try {
           this.TargetRMC.MAC = new MACAddress(mac);
         }catch(Exception) {
