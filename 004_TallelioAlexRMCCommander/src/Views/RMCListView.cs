@@ -65,6 +65,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
         #region Dispose()
         protected override void Dispose(bool disposing) {
             if(disposing) {
+                AlEnv.RMCTree.RemoveEventListener(this);
                 if(components != null) {
                     components.Dispose();
                 }
