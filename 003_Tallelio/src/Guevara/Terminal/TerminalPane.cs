@@ -219,9 +219,9 @@ namespace Tallelio.Guevara.Terminal
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			base.OnKeyDown(e);
-			// Ctrl+A, Ctrl+C and Ctrl+P are GuevaraView's select-all, copy and paste, not control codes; Ctrl+] (the
+			// Ctrl+A, Ctrl+C and Ctrl+V are GuevaraView's select-all, copy and paste, not control codes; Ctrl+] (the
 			// device's escape) is sent here, as Mono gives it no KeyPress.
-			_suppressKeyPress = e.Modifiers==Keys.Control && (e.KeyCode==Keys.A || e.KeyCode==Keys.C || e.KeyCode==Keys.P || e.KeyCode==Keys.OemCloseBrackets);
+			_suppressKeyPress = e.Modifiers==Keys.Control && (e.KeyCode==Keys.A || e.KeyCode==Keys.C || e.KeyCode==Keys.V || e.KeyCode==Keys.OemCloseBrackets);
 			if(Connection==null) return;
 			string s = null;
 			switch(e.KeyCode) {
