@@ -477,6 +477,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				_targetRMC = new RMC();
 				_targetRMC.Name  = _txtHostName.Text;
 				_targetRMC.Model = RMCModel.Unknown;
+				_targetRMC.MAC = new Tallelio.Alex.Net.MACAddress(0);	// as a reload gives it, for a device that does not answer
 				_targetRMC.IPAddress = _ipAddress.Address;
 				
 				dao.SaveRMC(_targetRMC);
