@@ -231,6 +231,26 @@ namespace Tallelio.Tests
 
 		[Fact]
 		[Trait("Category", "Device")]
+		public void MulticastGoesOnPastAnRMCThatCannotBeReached()
+		{
+			// nothing listens on this loopback address, so its connection fails
+			Assert.Equal(CommandResult.Succeeded, Add("127.0.0.9", "gone"));
+			Assert.Equal(CommandResult.Succeeded, Add(Dev1, "up"));
+			string banner = "g" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Timer limit = new Timer();
+			limit.Interval = 60000;
+			Ui(() => Assert.Equal(CommandResult.Succeeded, new MulticastCommand().Exec(new AlexObject[] {Find("127.0.0.9"), Find(Dev1)}, null)), f => {
+				((MulticastCommandDialog)f).CommandBody = "set banner " + banner;
+				Field<Button>(f, "_okButton").PerformClick();
+				limit.Tick += delegate { limit.Stop(); f.Close(); };
+				limit.Start();
+			}, "Yes", typeof(MulticastCommandDialog));
+			limit.Dispose();
+			Assert.Contains("set banner " + banner, View(new RunningConfigViewFactory(), Find(Dev1), "running-config-view"));
+		}
+
+		[Fact]
+		[Trait("Category", "Device")]
 		public void WriteMemoryThenReloadRestoresTheSavedCopy()
 		{
 			Assert.Equal(CommandResult.Succeeded, Add(Dev2, "wm"));

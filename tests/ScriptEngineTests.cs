@@ -31,6 +31,7 @@ public class ScriptEngineTests
 		protected override void ResizePty(int cols, int rows) {}
 		protected override int Read(byte[] buffer) { byte[] d = _out.Take(); d.CopyTo(buffer, 0); return d.Length; }
 		protected override void Write(byte[] data) {
+			if(Encoding.ASCII.GetString(data)=="drop") throw new System.IO.IOException("line dropped");
 			StringBuilder o = new StringBuilder();
 			foreach(char c in Encoding.ASCII.GetString(data)) {
 				if(c=='\u0004') {_paste = false; o.Append(Prompt);}
@@ -121,6 +122,12 @@ public class ScriptEngineTests
 		dev.Close();
 		Assert.True(h.Done.WaitOne(5000));
 		Assert.Equal("error", h.End);
+	}
+
+	// A line that breaks while a command is sent ends the script as an error, so the caller stops waiting.
+	[Fact]
+	public void ALineThatBreaksWhileACommandIsSentIsAnError() {
+		Assert.Equal("error", Run(Fake(new FakeDevice()), "secret", Cmd("drop")).End);
 	}
 
 	[Fact]
