@@ -15,7 +15,7 @@ using Xunit;
 [Collection("AlexDB")]
 public class ScriptEngineTests
 {
-	// Answers like the RMC CLI (shared/gaps/device.md §1): echo, CRLF, output lines, prompt; enable asks "password: ".
+	// Answers like the RMC CLI: echo, CRLF, output lines, prompt; enable asks "password: ".
 	class FakeDevice : TerminalConnection
 	{
 		readonly BlockingCollection<byte[]> _out = new BlockingCollection<byte[]>();

@@ -1,5 +1,5 @@
 // SSH1 stand-in: no package has an SSH1 client, so a session stored as ConnectionMethod.SSH1 is
-// made with SSH2 here (shared/DESIGN.md). Telnet is unreachable from the program and not made at all.
+// made with SSH2 here. Telnet is unreachable from the program and not made at all.
 using System;
 using System.Threading;
 using Renci.SshNet;
@@ -60,7 +60,7 @@ namespace Tallelio.Guevara.Communication
 		public override void Close() {
 			if(Interlocked.Exchange(ref _closing, 1)!=0) return;
 			try {
-				// Disposing the stream while the server closes the channel can deadlock (DESIGN.md).
+				// Disposing the stream while the server closes the channel can deadlock.
 				if(_eof) _closed.WaitOne(3000);
 				_stream.Dispose();
 				_client.Dispose();
