@@ -536,7 +536,7 @@ namespace Tallelio.Alex.Container
 		/// </summary>
 		protected override bool ProcessDialogKey(Keys keyData)
 		{
-			if(keyData == (Keys)(Keys.W|Keys.Alt))
+			if(keyData == (Keys.W|Keys.Alt))
 			{
 				TabGroupLeaf l = _tg.RootSequence[0] as TabGroupLeaf;
 				TabControl tc = l.TabControl;
@@ -607,7 +607,7 @@ namespace Tallelio.Alex.Container
 			// menuSaveAs
 			_menuSaveAs.Text = ContainerEnv.Strings.GetString("Menu.Frame._menuSaveAs");
 			_menuSaveAs.ImageList = AlEnv.ImageList.IL16;
-			_menuSaveAs.ImageIndex = 13;
+			_menuSaveAs.ImageIndex = (int)ImageList16.SaveToFile;
 			// menuQuit
 			_menuQuit.Text = ContainerEnv.Strings.GetString("Menu.Frame._menuQuit");
 			// menuEdit
@@ -682,22 +682,22 @@ namespace Tallelio.Alex.Container
 
 		private void SetupToolbars()
 		{			
-			ToolControl menubar = new ToolControl();
-			menubar.Commands.AddRange(new CommandBase[] {
+			ToolControl toolbar = new ToolControl();
+			toolbar.Commands.AddRange(new CommandBase[] {
 															new ButtonCommand(null, "First"),
 															new Crownwood.DotNetMagic.Controls.Command.SeparatorCommand(),
 															new ButtonCommand(null, "Second")});
-			menubar.Style = VisualStyle.Office2003;
-			menubar.Dock = DockStyle.Top;
-			menubar.Office2003GradBack = true;
+			toolbar.Style = VisualStyle.Office2003;
+			toolbar.Dock = DockStyle.Top;
+			toolbar.Office2003GradBack = true;
 
-			((ButtonCommand)menubar.Commands[0]).Tooltip = "Example tooltip for command";
+			((ButtonCommand)toolbar.Commands[0]).Tooltip = "Example tooltip for command";
 
-			((ButtonCommand)menubar.Commands[0]).ButtonStyle
-				= ((ButtonCommand)menubar.Commands[2]).ButtonStyle
+			((ButtonCommand)toolbar.Commands[0]).ButtonStyle
+				= ((ButtonCommand)toolbar.Commands[2]).ButtonStyle
 				= Crownwood.DotNetMagic.Common.ButtonStyle.ToolBarButton;
 
-			this.Controls.Add(menubar);
+			this.Controls.Add(toolbar);
 		}
 		#endregion
 
@@ -1300,7 +1300,7 @@ namespace Tallelio.Alex.Container
 		{
 			if(msg.Msg == Tallelio.Guevara.GConst.WMG_UIMESSAGE)
 			{
-				Tallelio.Guevara.GEnv.InterThreadUIService.ProcessMessage((IntPtr)msg.WParam, (IntPtr)msg.LParam);
+				Tallelio.Guevara.GEnv.InterThreadUIService.ProcessMessage(msg.WParam, msg.LParam);
 				return;
 			}
 			else if(msg.Msg == WM_ALEX_ASYNCFUNCTION)
