@@ -179,20 +179,20 @@ namespace Tallelio.Alex.Commands
 						 AlEnv.Strings.GetString("Message.ChangeGlobalPassword.InvalidCurrentPassword"));
 				return;
 			}
-			string pass1 = _txtNew.Text;
-			string pass2 = _txtConfirm.Text;
-			if (pass1 != pass2) {
+			string newPassword = _txtNew.Text;
+			string confirmedPassword = _txtConfirm.Text;
+			if (newPassword != confirmedPassword) {
 				AlexUtil.Warning(this,
 						 AlEnv.Strings.GetString("Message.ChangeGlobalPassword.NotMatchNewPassword"));			
 				return;
 			}
-			if (pass1.Length == 0 && AlexUtil.AskUserYesNo(this,
+			if (newPassword.Length == 0 && AlexUtil.AskUserYesNo(this,
 																									 AlEnv.Strings.GetString("Message.ChangeGlobalPassword.ConfirmNoPassword"))
 					!= DialogResult.Yes)
 			{
 				return;
 			}
-			SaveNewPassword(pass1);
+			SaveNewPassword(newPassword);
 			AlexUtil.Information(AlEnv.Frame, AlEnv.Strings.GetString("Message.ChangeGlobalPassword.SuccessfullyChanged"));
 			this.DialogResult = DialogResult.OK;
 		}

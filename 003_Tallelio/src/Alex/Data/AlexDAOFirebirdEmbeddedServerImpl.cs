@@ -701,7 +701,7 @@ namespace Tallelio.Alex.Data
 		private FbCommand CreateCommand (string cmdText)
 		{
 			if (_session.Transaction != null) {
-				return new FbCommand (cmdText, (FbConnection) ((FbTransaction) _session.Transaction).Connection, (FbTransaction) _session.Transaction);	
+				return new FbCommand (cmdText, ((FbTransaction) _session.Transaction).Connection, (FbTransaction) _session.Transaction);	
 			} else {
 				return new FbCommand (cmdText, _conn);
 			}

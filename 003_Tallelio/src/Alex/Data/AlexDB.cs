@@ -270,19 +270,19 @@ private const string alex_schema_insertSQL = "INSERT INTO alex_schema (schema_ve
 			// Positions are assigned in ascending rmc_sys_id order.
 			const string TREE_STATE_SQL = "SELECT rmc_sys_id FROM rmc_tree_state ORDER BY rmc_sys_id ASC;";
 			command = new FbCommand(TREE_STATE_SQL, conn);
-			FbDataReader tm5v2reader = command.ExecuteReader();
+			FbDataReader reader = command.ExecuteReader();
 
 			
 			// Rows get node_position 1, 2, 3 and so on; for example ids 5, 9, 12 receive 1, 2, 3.
-			while (tm5v2reader.Read()) 
+			while (reader.Read()) 
 			{
 				const string UPDATE_NODE_POSITION_SQL = "UPDATE rmc_tree_state SET node_position = @node_position WHERE rmc_sys_id = @rmc_sys_id;";
 				command = new FbCommand(UPDATE_NODE_POSITION_SQL, conn);
 				command.Parameters.Add("@node_position", ++node);	//計算して代入
-				command.Parameters.Add("@rmc_sys_id", tm5v2reader.GetInt32(0));
+				command.Parameters.Add("@rmc_sys_id", reader.GetInt32(0));
 				command.ExecuteNonQuery();
 			}
-			tm5v2reader.Close();
+			reader.Close();
 
 			// スキーマを v2へ更新
 			const string UPDATE_SCHEMA_SQL = "UPDATE alex_schema SET schema_version = 2;";
@@ -313,9 +313,9 @@ private const string alex_schema_insertSQL = "INSERT INTO alex_schema (schema_ve
 			sql = " SELECT rmc_sys_id, login_account, login_password, enable_password " +
 				"FROM   rmc_connection_param " + "ORDER BY rmc_sys_id ASC;";
 			command = new FbCommand(sql, conn);
-			FbDataReader tm5v2reader = command.ExecuteReader();
+			FbDataReader reader = command.ExecuteReader();
 
-			while (tm5v2reader.Read()) 
+			while (reader.Read()) 
 			{
 				sql = " UPDATE rmc_connection_param " +
 					"SET    login_account = @login_account, " +
@@ -324,15 +324,15 @@ private const string alex_schema_insertSQL = "INSERT INTO alex_schema (schema_ve
 					"WHERE  rmc_sys_id = @rmc_sys_id;";
 
 				command = new FbCommand(sql, conn);
-				command.Parameters.Add("@rmc_sys_id", tm5v2reader.GetInt32(0));
+				command.Parameters.Add("@rmc_sys_id", reader.GetInt32(0));
 				// GetString would fail on a NULL column, but the v1 table declares all three
 				// columns NOT NULL.
-				command.Parameters.Add("@login_account", EncryptString(tm5v2reader.GetString(1)));
-				command.Parameters.Add("@login_password", EncryptString(tm5v2reader.GetString(2)));
-				command.Parameters.Add("@enable_password", EncryptString(tm5v2reader.GetString(3)));
+				command.Parameters.Add("@login_account", EncryptString(reader.GetString(1)));
+				command.Parameters.Add("@login_password", EncryptString(reader.GetString(2)));
+				command.Parameters.Add("@enable_password", EncryptString(reader.GetString(3)));
 				command.ExecuteNonQuery();
 			}
-			tm5v2reader.Close();
+			reader.Close();
 
 			// スキーマを v3へ更新
 			const string UPDATE_SCHEMA_SQL = "UPDATE alex_schema SET schema_version = 3;";

@@ -123,15 +123,15 @@ namespace Tallelio.Alex.Features
 		/// The first item never gets one, and the list must already be sorted.
 		/// </summary>
 		private void InsertMenus(MenuCommandCollection parent, ArrayList children){
-			int j = 0;
+			int lastGroup = 0;
 			for (int i = 0; i < children.Count; i++){
 				AlMenuItem child = (AlMenuItem)children[i];
-				if(i > 0 && j < child.Order/100){
-					MenuCommand aa = new MenuCommand("-");
-					parent.Add(aa);
+				if(i > 0 && lastGroup < child.Order/100){
+					MenuCommand separator = new MenuCommand("-");
+					parent.Add(separator);
 				}	
 				parent.Add(child);
-				j = child.Order/100;
+				lastGroup = child.Order/100;
 			}
 		}
 
@@ -145,7 +145,7 @@ namespace Tallelio.Alex.Features
 				AlMenuItem child = m as AlMenuItem;
 				if(child != null){
 					child.TargetObject = obj;
-					((AlMenuItem)child).Owner.AdjustMenu(obj, child);
+					child.Owner.AdjustMenu(obj, child);
 					foreach(MenuCommand mm in child.MenuCommands){
 						if(mm is AlMenuItem){
 							SetClickEventHandler((AlMenuItem)mm, obj);

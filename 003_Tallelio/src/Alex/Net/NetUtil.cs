@@ -223,8 +223,7 @@ namespace Tallelio.Alex.Net
 		private static uint BytesAddressToInt(byte[] t) {
 			uint x = 0;
 			for(int i=0; i<t.Length; i++) {
-				uint y = (uint)t[i] << ((3-i)<<3);
-				x |= y;
+				x |= (uint)t[i] << ((3-i)<<3);
 			}
 			return x;
 		}
@@ -239,13 +238,13 @@ namespace Tallelio.Alex.Net
 			}
 		
 			// Only the first resolved address is pinged; a lookup failure returns null.
-			return new IPEndPoint( (IPAddress) remoteHostEntry.AddressList[0], 0 );
+			return new IPEndPoint( remoteHostEntry.AddressList[0], 0 );
 		}//Ping.getEndPoint
 		
 		private static EndPoint GetLocalEndPoint() {
 			IPHostEntry localHostEntry = Dns.GetHostByName(Dns.GetHostName());
 			
-			return new IPEndPoint((IPAddress)localHostEntry.AddressList[0], 0);
+			return new IPEndPoint(localHostEntry.AddressList[0], 0);
 		}//Ping.getLocalEndPoint
 		private static IcmpPacket CreatePacket(int dataSize) {
 			IcmpPacket packet = new IcmpPacket();
@@ -265,8 +264,7 @@ namespace Tallelio.Alex.Net
 			
 			// Serialize is called with the zero checksum, then the real value is stored for the
 			// second serialize in Send.
-			UInt16 chksm = GetCheckSum( packet );
-			packet.CheckSum = chksm;
+			packet.CheckSum = GetCheckSum( packet );
 
 			return packet;
 		}//Ping->createPacket
@@ -325,17 +323,16 @@ namespace Tallelio.Alex.Net
 			}
 			double	packetsize=Convert.ToDouble(GetPacketSize(packet));
 			// Rounds up to whole 16-bit words; for 32 data bytes the packet is 40 bytes, 20 words.
-			double	temp=Math.Ceiling(packetsize/2);
-			int		packetsizetemp=Convert.ToInt32(temp);
+			int		wordCount=Convert.ToInt32(Math.Ceiling(packetsize/2));
 			
-			UInt16[] packetarray = new UInt16[packetsizetemp];
+			UInt16[] packetarray = new UInt16[wordCount];
 			int index = 0;
-			for(int i = 0; i < packetsizetemp; i++) {
+			for(int i = 0; i < wordCount; i++) {
 				packetarray[i]=BitConverter.ToUInt16(data,index);
 				index = index + 2;
 			}
 
-			return CalcCheckSum(packetarray, packetsizetemp);
+			return CalcCheckSum(packetarray, wordCount);
 		}
 
 		private static UInt16 CalcCheckSum(UInt16[] buf, int size) {
@@ -352,9 +349,7 @@ namespace Tallelio.Alex.Net
 			sumOfShorts = (sumOfShorts >> 16) + (sumOfShorts & 0xffff);
 			sumOfShorts += (sumOfShorts >> 16);
 
-			UInt16 ret = (UInt16)(~sumOfShorts);
-
-			return ret;
+			return (UInt16)(~sumOfShorts);
 		}
 	}
 }

@@ -48,8 +48,7 @@ namespace Tallelio.Alex.Scripting
         public string GetCommandList(ArgumentResolver resolver)
         {
             // Only the first value is used; it must exist and be a ScriptElement.
-            ScriptElement e = (ScriptElement)_values[0];
-            return e.Format(resolver);
+            return ((ScriptElement)_values[0]).Format(resolver);
         }
 
 		public override void Initialize()

@@ -506,14 +506,14 @@ namespace Tallelio.Alex.Scripting
 	}
 
 	public class ScriptEngineUtil {
-		public static int _count1;
-		public static int _count2;
+		public static int _linesWritten;
+		public static int _emptyLinesWritten;
 		public static void WriteLine(Tallelio.Alex.Connection.AlConnection con, string line) {
 			if(line==null || line.Length==0)
-				_count2++;
+				_emptyLinesWritten++;
 			line += EOLString(con.ConnectionTag.Connection.Param.TransmitNL);
 			con.ConnectionTag.Connection.WriteChars(line.ToCharArray());
-			_count1++;
+			_linesWritten++;
 		}	
 		public static string EOLString(VaraTerm.NewLine nl) {
 			switch(nl) {

@@ -284,9 +284,9 @@ namespace Tallelio.Alex.Views
 
 			//convert to logical pos
 			SizeF pitch = _profile.Pitch;
-			int _y		= (int)Math.Floor(args.Y / this._charHeight);
+			int y		= (int)Math.Floor(args.Y / this._charHeight);
 			int	x		= (int)Math.Floor(args.X / pitch.Width);
-			int li		= _document.TopLine.ID + _y;
+			int li		= _document.TopLine.ID + y;
 
 			// A click after a finished selection starts a new one instead of extending it.
 			if(_textSelection.State==SelectionState.Fixed)
@@ -315,9 +315,9 @@ namespace Tallelio.Alex.Views
 
 			//convert to logical pos
 			SizeF pitch = _profile.Pitch;
-			int _y		= (int)Math.Floor(args.Y / this._charHeight);
+			int y		= (int)Math.Floor(args.Y / this._charHeight);
 			int	x		= (int)Math.Floor(args.X / pitch.Width);
-			int li		= _document.TopLine.ID + _y;
+			int li		= _document.TopLine.ID + y;
 			
 			//find exact position considering varrying pitch
 			_textSelection.ConvertSelectionPosition(ref li,ref x);
