@@ -79,7 +79,7 @@ namespace Tallelio.Alex.RMCCommander
 				DefaultCommandOutput output = (DefaultCommandOutput)cmdOutput;
 
 				//Line head of the intended interface info.
-				string endsymbol = "eth" + portNumber.ToString();
+				string lineHead = "eth" + portNumber.ToString();
 
 				TextReader reader = null;
 
@@ -90,10 +90,10 @@ namespace Tallelio.Alex.RMCCommander
 				// exists, printIndex ends at Length and nothing is collected.
 				for(printIndex=0; printIndex<output.Result.Length; printIndex++) {
 					output_line = output.Result[printIndex];
-					if(output_line.StartsWith(endsymbol)) break;
+					if(output_line.StartsWith(lineHead)) break;
 				}
 
-				bool statusAreaFlag = false;
+				bool pastStatusArea = false;
 				StringBuilder statusBuilder = new StringBuilder();
 				StringBuilder commandBuilder = new StringBuilder();
 				for(int i=printIndex; i<output.Result.Length; i++) {
@@ -102,19 +102,19 @@ namespace Tallelio.Alex.RMCCommander
 					// lines that follow it. Every later line, including further blank-separated
 					// ones, counts as command text.
 					if(output_line.Length == 0) {
-						statusAreaFlag = true;
+						pastStatusArea = true;
 						continue;
 					}
-					if(statusAreaFlag) {
+					if(pastStatusArea) {
 						commandBuilder.AppendFormat("{0}\r\n", output_line.Trim());
 					}
 					else {
-						if (output_line.StartsWith(endsymbol)) {
+						if (output_line.StartsWith(lineHead)) {
 							StringBuilder builder = new StringBuilder(output_line);
 							// The "ethN" prefix is removed so the status text starts with the
 							// interface details. Replace also removes any other occurrence of
 							// "ethN" in that line.
-							builder.Replace(endsymbol, "");
+							builder.Replace(lineHead, "");
 							output_line = builder.ToString();
 						}
 						statusBuilder.AppendFormat("{0}\r\n", output_line.Trim());

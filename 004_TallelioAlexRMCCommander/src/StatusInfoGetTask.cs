@@ -40,14 +40,14 @@ namespace Tallelio.Alex.RMCCommander
 				DefaultCommandOutput output = (DefaultCommandOutput)cmdOutput;
 
 				//Line head of the intended interface info.
-				string endsymbol = "eth" + portNumber.ToString();
+				string lineHead = "eth" + portNumber.ToString();
 
 				string output_line = null;
 
 				int printIndex = 0;
 				for(printIndex=0; printIndex<output.Result.Length; printIndex++) {
 					output_line = output.Result[printIndex];
-					if(output_line.StartsWith(endsymbol)) break;
+					if(output_line.StartsWith(lineHead)) break;
 				}
 
 				StringBuilder statusBuilder = new StringBuilder();
@@ -56,9 +56,9 @@ namespace Tallelio.Alex.RMCCommander
 					// Unlike the full get task, collection stops at the first blank line, so only
 					// the status block is kept.
 					if(output_line.Length == 0) break;
-					if (output_line.StartsWith(endsymbol)) {
+					if (output_line.StartsWith(lineHead)) {
 						StringBuilder builder = new StringBuilder(output_line);
-						builder.Replace(endsymbol, "");
+						builder.Replace(lineHead, "");
 						output_line = builder.ToString();
 					}
 					statusBuilder.AppendFormat("{0}\r\n", output_line.Trim());

@@ -64,11 +64,11 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			InitFormLabels();
 			// Fetched values are found in these lists with FindString, a case-insensitive prefix
 			// search.
-			string[] l = new string[] { "en-ascii", "ja-euc", "ja-sjis"};
-			string[] e = new string[] { "ctrl", "esc" };
+			string[] languages = new string[] { "en-ascii", "ja-euc", "ja-sjis"};
+			string[] escapeKeys = new string[] { "ctrl", "esc" };
 
-			_cbLanguage.Items.AddRange(l);
-			_cbEscapeKey.Items.AddRange(e);
+			_cbLanguage.Items.AddRange(languages);
+			_cbEscapeKey.Items.AddRange(escapeKeys);
 
 				// 先頭を選択
 			_cbEscapeKey.SelectedIndex = 0;

@@ -755,7 +755,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
             {
                 // 拡張したListViewItemクラスインスタンスを生成して、
                 // RMCから受信済みのデータを、ListViewコントロールに設定する
-                _lvMailPort.Items.Add(new MailListViewItem((MailConfigData.PortInfo)_data.Ports[i]));
+                _lvMailPort.Items.Add(new MailListViewItem(_data.Ports[i]));
             }
         }
 
@@ -1046,7 +1046,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			{
 				// This indexes Ports by PortNumber, which assumes each port's number equals its
 				// position in the array.
-				_currentListViewItem.PortInfo = ((MailConfigData.PortInfo)_data.Ports[_currentListViewItem.PortInfo.PortNumber]);
+				_currentListViewItem.PortInfo = _data.Ports[_currentListViewItem.PortInfo.PortNumber];
 				FillItemValue(_currentListViewItem.PortInfo);
 			}
 			// Only the port list is reverted. The certification and relay host controls and _dirty

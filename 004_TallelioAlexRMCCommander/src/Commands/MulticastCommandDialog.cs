@@ -80,9 +80,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		/// Switches between the tall layout (464) that shows the parameter area and the short one
 		/// (320).
 		/// </summary>
-		private void ShowParameter(bool flag)
+		private void ShowParameter(bool show)
 		{
-			if(flag == true) {
+			if(show == true) {
 				_hideParameter = false;
 				_parameterButton.Text = "<< パラメータ(&P)";
 				this.Height = 464;
@@ -460,10 +460,10 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				// Splitting on both CR and LF leaves an empty entry between each CR LF pair. Blank
 				// and whitespace-only entries are dropped, and kept lines are not trimmed.
 				// "a\r\n\r\n b" becomes "a\n b\n".
-				String[] str = _text.Text.Split(new char[]{'\n', '\r'});
-				for(int i=0; i<str.Length; i++) {
-					if( str[i].Trim().Length > 0 ) {
-						builder.AppendFormat("{0}\n", str[i]);
+				String[] lines = _text.Text.Split(new char[]{'\n', '\r'});
+				for(int i=0; i<lines.Length; i++) {
+					if( lines[i].Trim().Length > 0 ) {
+						builder.AppendFormat("{0}\n", lines[i]);
 					}
 				}
 				_engine = new ScriptEngine(connection, script);
@@ -477,8 +477,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				argResolver.Add("command-list", builder.ToString());
 				_engine.Resolver = argResolver;
 
-				TargetRMCListViewItem prevItem = (TargetRMCListViewItem)_lvTargetRMC.Items[_processingIndex];
-				prevItem.ExecStatus = CommanderEnv.Strings.GetString("Message.MulticastCommandDialog.ExecStatus.Running");
+				TargetRMCListViewItem currentItem = (TargetRMCListViewItem)_lvTargetRMC.Items[_processingIndex];
+				currentItem.ExecStatus = CommanderEnv.Strings.GetString("Message.MulticastCommandDialog.ExecStatus.Running");
 	            _engine.AsyncExecute();
 			}
 		}

@@ -365,7 +365,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			/// </summary>
 			public override bool Equals(object obj)
 			{
-				HostsInfo self = (HostsInfo)this;
+				HostsInfo self = this;
 				HostsInfo target = (HostsInfo)obj;
 
 				return (self.HostName.Equals(target.HostName) && self.Address.Equals(target.Address));

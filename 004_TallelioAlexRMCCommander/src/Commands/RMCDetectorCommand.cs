@@ -53,14 +53,14 @@ namespace Tallelio.Alex.RMCCommander.Commands
 							session = AlexDB.CreateSession();
 							IAlexDAO dao = AlexDB.CreateAlexDAO(session);
 							session.BeginTransaction();
-							foreach(RMC desc in dialog.DetectedRMC)
+							foreach(RMC rmc in dialog.DetectedRMC)
 							{
-								// SaveRMC runs before the connection parameters are built, so desc
+								// SaveRMC runs before the connection parameters are built, so rmc
 								// carries its key when RMCConnectionParam is created from it.
-								dao.SaveRMC(desc); // 登録し、PKを取得
+								dao.SaveRMC(rmc); // 登録し、PKを取得
 								// 接続用パラメータを生成
-								RMCConnectionParam conParam = new RMCConnectionParam(desc);
-								conParam.Address = desc.IPAddress;
+								RMCConnectionParam conParam = new RMCConnectionParam(rmc);
+								conParam.Address = rmc.IPAddress;
 								// Default connection is SSH with password authentication on port
 								// 22; the account is a placeholder and the password is left empty
 								// for the user to enter later.
@@ -75,7 +75,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 								// Tree nodes are added inside the transaction, while Refresh runs
 								// only after Commit succeeds.
-								AlEnv.RMCTree.AddChild(desc);
+								AlEnv.RMCTree.AddChild(rmc);
 							}
 							session.Commit();
 							AlEnv.RMCTree.Refresh();

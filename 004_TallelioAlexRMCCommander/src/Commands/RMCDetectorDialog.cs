@@ -211,17 +211,17 @@ namespace Tallelio.Alex.RMCCommander.Commands
 		{
 			// Devices are matched by MAC, so only unknown MACs become new entries; known ones are
 			// only listed, noting whether the address changed.
-			RMC f = AlEnv.RMCTree.FindRMC(e.MAC);
-			if(f==null){
-				RMC r = new RMC();
-				r.Name = e.Address.ToString();
-				r.IPAddress = e.Address;
-				r.MAC = e.MAC;
-				r.Model = e.MAC.GetRMCModel();
-				_detectedRMC.Add(r);
+			RMC registered = AlEnv.RMCTree.FindRMC(e.MAC);
+			if(registered==null){
+				RMC newRMC = new RMC();
+				newRMC.Name = e.Address.ToString();
+				newRMC.IPAddress = e.Address;
+				newRMC.MAC = e.MAC;
+				newRMC.Model = e.MAC.GetRMCModel();
+				_detectedRMC.Add(newRMC);
 				_resultBox.Items.Add(String.Format("{0} {1}", e.MAC.ToString(), e.Address.ToString()));
 			}
-			else if(!f.IPAddress.Equals(e.Address))
+			else if(!registered.IPAddress.Equals(e.Address))
 				_resultBox.Items.Add(String.Format("{0} {1} ({2})", e.MAC.ToString(), e.Address.ToString(), CommanderEnv.Strings.GetString("Message.RMCDetectorDialog.IPAddressChanged")));
 			else
 				_resultBox.Items.Add(String.Format("{0} {1} ({2})", e.MAC.ToString(), e.Address.ToString(), CommanderEnv.Strings.GetString("Message.RMCDetectorDialog.AlreadyRegistered")));

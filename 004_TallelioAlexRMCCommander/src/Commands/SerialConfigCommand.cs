@@ -35,7 +35,7 @@ namespace Tallelio.Alex.RMCCommander.Commands{
 		}
 
 		public override FeatureTarget Target{
-			get{ return (FeatureTarget)FeatureTarget.RMC; }
+			get{ return FeatureTarget.RMC; }
 		}
 
 		public override CommandResult Exec(AlexObject[] targets, string command_id) {

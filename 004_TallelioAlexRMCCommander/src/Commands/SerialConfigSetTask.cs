@@ -34,42 +34,42 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
 			script.AddCommand(CommanderUtil.CreateEnablePassCommand());
 
-			ArrayList tmp = new ArrayList();
+			ArrayList portCommands = new ArrayList();
 			for(int i=0; i<_data.Ports.Length; i++){
 				SerialConfigData.PortInfo p = _data.Ports[i];
 				// Both objects must hold the same number of ports in the same order, as a clone of
 				// the loaded data does.
 				SerialConfigData.PortInfo lp = _loadedData.Ports[i];
-				tmp.Clear();
+				portCommands.Clear();
 				if(p.Description != lp.Description){
 					if(p.Description!=null && p.Description.Length>0){
 						// Line breaks become spaces so the description stays on one command line.
-						tmp.Add(CommanderUtil.CreateCommand("set description {0}", p.Description.Replace("\r", " ").Replace("\n", " ")));
+						portCommands.Add(CommanderUtil.CreateCommand("set description {0}", p.Description.Replace("\r", " ").Replace("\n", " ")));
 					}else{
 						// An empty or null description clears it rather than sending an empty
 						// value.
-						tmp.Add(CommanderUtil.CreateCommand("set no description"));
+						portCommands.Add(CommanderUtil.CreateCommand("set no description"));
 					}
 				}
 
 				if(p.Speed != lp.Speed){
-					tmp.Add(CommanderUtil.CreateCommand("set speed {0}", p.Speed));
+					portCommands.Add(CommanderUtil.CreateCommand("set speed {0}", p.Speed));
 				}
 
 				if(p.CSize != lp.CSize){
-					tmp.Add(CommanderUtil.CreateCommand("set csize {0}", p.CSize));
+					portCommands.Add(CommanderUtil.CreateCommand("set csize {0}", p.CSize));
 				}
 
 				if(p.Parity != lp.Parity){
-					tmp.Add(CommanderUtil.CreateCommand("set parity {0}", ComPortUtil.ParityToString(p.Parity)));
+					portCommands.Add(CommanderUtil.CreateCommand("set parity {0}", ComPortUtil.ParityToString(p.Parity)));
 				}
 
 				if(p.FlowControl != lp.FlowControl){
-					tmp.Add(CommanderUtil.CreateCommand("set flowcontrol {0}", ComPortUtil.FlowControlToString(p.FlowControl)));
+					portCommands.Add(CommanderUtil.CreateCommand("set flowcontrol {0}", ComPortUtil.FlowControlToString(p.FlowControl)));
 				}
 
 				if(p.StopBit != lp.StopBit){
-					tmp.Add(CommanderUtil.CreateCommand("set stopbits {0}", p.StopBit));
+					portCommands.Add(CommanderUtil.CreateCommand("set stopbits {0}", p.StopBit));
 				}
 
 				if(TargetRMC.Model == RMCModel.MP200)
@@ -78,21 +78,21 @@ namespace Tallelio.Alex.RMCCommander.Commands
 					// EXEC and MODEM sends only the new use.
 					if(p.UseType != lp.UseType){
 						if(p.UseType == UseType.DeviceConnection && lp.UseType == UseType.SerialConsole){
-							tmp.Add(CommanderUtil.CreateCommand("set no exec"));
+							portCommands.Add(CommanderUtil.CreateCommand("set no exec"));
 						}else if(p.UseType == UseType.DeviceConnection && lp.UseType == UseType.Modem){
-							tmp.Add(CommanderUtil.CreateCommand("set no modem"));
+							portCommands.Add(CommanderUtil.CreateCommand("set no modem"));
 						}else if(p.UseType == UseType.SerialConsole){
-							tmp.Add(CommanderUtil.CreateCommand("set exec"));
+							portCommands.Add(CommanderUtil.CreateCommand("set exec"));
 						}else if(p.UseType == UseType.Modem){
-							tmp.Add(CommanderUtil.CreateCommand("set modem"));
+							portCommands.Add(CommanderUtil.CreateCommand("set modem"));
 						}
 					}
 				}
 
 				// A port with no changes emits nothing, not even the port/end wrapper.
-				if(tmp.Count>0){
+				if(portCommands.Count>0){
 					script.AddCommand(CommanderUtil.CreateSetPortCommand(string.Format("com{0}",p.PortNumber)));
-					foreach(ScriptCommand c in tmp)
+					foreach(ScriptCommand c in portCommands)
 						script.AddCommand(c);
 					script.AddCommand(CommanderUtil.CreateEndCommand());
 				}

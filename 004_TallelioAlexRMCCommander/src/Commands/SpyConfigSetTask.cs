@@ -60,7 +60,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			foreach (SpyConfigData.SpyEntry entry in _data.SpyEntries)
 			{
 				// check
-				bool flag = false;
+				bool found = false;
 				foreach (SpyConfigData.SpyEntry loadedEntry in _loadedData.SpyEntries)
 				{
 					// An entry counts as unchanged only when source, filter flag, filter number
@@ -69,7 +69,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 					if (entry.SourcePortString == loadedEntry.SourcePortString && entry.IsFilterEnabled == loadedEntry.IsFilterEnabled && entry.FilterNumber == loadedEntry.FilterNumber && entry.DestinationPortString == loadedEntry.DestinationPortString)
 					{
 						// set
-						flag = true;
+						found = true;
 
 						// break
 						break;
@@ -77,7 +77,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				}
 
 				// check
-				if (flag == false)
+				if (found == false)
 				{
 					// dest type
 					if (entry.IsFilterEnabled)
@@ -100,7 +100,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			foreach (SpyConfigData.SpyEntry loadedEntry in _loadedData.SpyEntries)
 			{
 				// check
-				bool flag = false;
+				bool found = false;
 				// Same four-field match as above, run the other way round, so entries present only
 				// on the device are removed.
 				foreach (SpyConfigData.SpyEntry entry in _data.SpyEntries)
@@ -108,7 +108,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 					if (loadedEntry.SourcePortString == entry.SourcePortString && loadedEntry.IsFilterEnabled == entry.IsFilterEnabled && loadedEntry.FilterNumber == entry.FilterNumber && loadedEntry.DestinationPortString == entry.DestinationPortString)
 					{
 						// set flag
-						flag = true;
+						found = true;
 
 						// break
 						break;
@@ -116,7 +116,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 				}
 
 				// check
-				if (flag == false)
+				if (found == false)
 				{
 					// add
 					deleteEntries.Add(CommanderUtil.CreateCommand("set no spy {0} {1}", loadedEntry.SourcePortString, loadedEntry.DestinationPortString));

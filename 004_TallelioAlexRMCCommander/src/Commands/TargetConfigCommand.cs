@@ -38,7 +38,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
 			{
 				// Only a single RMC selection reaches here. The RM model is excluded, so Exec is
 				// never offered for it through this menu.
-				RMC rmc = (RMC)(target[0] as RMC);
+				RMC rmc = target[0] as RMC;
 				if (rmc.Model == RMCModel.Unknown) menu.Enabled = false;
 				else menu.Enabled = true;
 			} // if ((target.Length == 1) && (target[0] is RMC))

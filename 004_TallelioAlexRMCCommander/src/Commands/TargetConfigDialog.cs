@@ -2781,7 +2781,7 @@ namespace Tallelio.Alex.RMCCommander.Commands
                 // 送信時刻(時)チェック
                 try
                 {
-                    ArrayList _hour = new ArrayList();
+                    ArrayList seenHours = new ArrayList();
 					string[] hours = _txtHours.Text.Trim().Split(',');
                     // With unique values in 0 to 23 there can be at most 24 entries, so this bound
                     // matches the range.
@@ -2792,9 +2792,9 @@ namespace Tallelio.Alex.RMCCommander.Commands
 						int n = int.Parse(hours[i]);
 						if(0 > n || n > 23)
 							throw new Exception();
-						if(_hour.Contains(n))
+						if(seenHours.Contains(n))
 							throw new Exception();
-						_hour.Add(n);
+						seenHours.Add(n);
 					}
 				}
                 catch (Exception)
@@ -2806,16 +2806,16 @@ namespace Tallelio.Alex.RMCCommander.Commands
 
                 try
 				{
-					ArrayList _miunte = new ArrayList();
-					string[] miunte = _txtMinutes.Text.Trim().Split(',');
+					ArrayList seenMinutes = new ArrayList();
+					string[] minutes = _txtMinutes.Text.Trim().Split(',');
 					// Allows at most 60 unique minutes, each from 0 to 59.
-					if(1 > miunte.Length || miunte.Length > 60) throw new Exception();
-					for(int i=0; i<miunte.Length; i++)
+					if(1 > minutes.Length || minutes.Length > 60) throw new Exception();
+					for(int i=0; i<minutes.Length; i++)
 					{
-						int n = int.Parse(miunte[i]);
+						int n = int.Parse(minutes[i]);
 						if(0 > n || n > 59) throw new Exception();
-						if(_miunte.Contains(n)) throw new Exception();
-						_miunte.Add(n);
+						if(seenMinutes.Contains(n)) throw new Exception();
+						seenMinutes.Add(n);
 					}
                 }
 				catch(Exception)

@@ -34,7 +34,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 		{
 			InitializeComponent();
 			InitializeUI();
-			((RMCTree)AlEnv.RMCTree).AddEventListener(this);
+			AlEnv.RMCTree.AddEventListener(this);
 			// Must follow InitializeComponent, since FillList writes into _listView.
 			FillList();
 		}
@@ -64,7 +64,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 
 		protected override void Dispose( bool disposing ) {
 			if( disposing ) {
-				((RMCTree)AlEnv.RMCTree).RemoveEventListener(this);
+				AlEnv.RMCTree.RemoveEventListener(this);
 				if (components != null) 
 				{
 					components.Dispose();

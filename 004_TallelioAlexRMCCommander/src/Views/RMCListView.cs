@@ -212,8 +212,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
                 _orderDesc = !_orderDesc;
             }
             _sortedColumn = e.Column;
-            ListViewItemComparer compare = new ListViewItemComparer(e.Column, _orderDesc);
-            _listView.ListViewItemSorter = compare;
+            _listView.ListViewItemSorter = new ListViewItemComparer(e.Column, _orderDesc);
             _listView.Sort();
         }
         #endregion

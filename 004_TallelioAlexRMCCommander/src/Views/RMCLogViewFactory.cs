@@ -48,17 +48,17 @@ namespace Tallelio.Alex.RMCCommander.Views
 			menu.MenuCommands.Add(item);
 			
 			// The command id "mail" becomes the log id passed to CreateView.
-			AlMenuItem item2 = new AlMenuItem(this,"mail");
-			item2.Text = CommanderEnv.Strings.GetString("Menu.RMCLogView.Mail");
-			item2.ImageList = AlEnv.ImageList.IL16;
-			item2.ImageIndex = 14;
-			menu.MenuCommands.Add(item2);
+			AlMenuItem mailItem = new AlMenuItem(this,"mail");
+			mailItem.Text = CommanderEnv.Strings.GetString("Menu.RMCLogView.Mail");
+			mailItem.ImageList = AlEnv.ImageList.IL16;
+			mailItem.ImageIndex = 14;
+			menu.MenuCommands.Add(mailItem);
 
 			// The MR345RM model has no mail log, so that item is greyed out.
 			if(rmc.Model==RMCModel.Unknown){	//このモデルだけはメール送れないなー
-				item2.Enabled = false;
+				mailItem.Enabled = false;
 			}else{
-				item2.Enabled = true;
+				mailItem.Enabled = true;
 			}
 		}
 

@@ -37,7 +37,7 @@ namespace Tallelio.Alex.RMCCommander.Views
 
         private void AddTextBox() {
             _textBox = new TextBox();
-            _textBox.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right));
+            _textBox.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right);
             _textBox.Multiline = true;
             _textBox.ScrollBars = ScrollBars.Both;
             _textBox.ReadOnly = true;
@@ -239,7 +239,7 @@ namespace Tallelio.Alex.RMCCommander.Views
             AlMenuItem item = new AlMenuItem(null, "save-to-file");
             item.Text = CommanderEnv.Strings.GetString("ContextMenu.RMCLogView.SaveAs");
             item.ImageList = AlEnv.ImageList.IL16;
-            item.ImageIndex = 13;
+            item.ImageIndex = (int)ImageList16.SaveToFile;
             item.Click += new System.EventHandler(this.OnSaveToFileClicked);
             popupMenu.MenuCommands.Add(item);
         }

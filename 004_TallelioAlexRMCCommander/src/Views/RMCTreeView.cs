@@ -123,8 +123,8 @@ namespace Tallelio.Alex.RMCCommander.Views
 				
 				// Ports are visited after their controller, so its node already exists; otherwise
 				// FindRMCNode throws.
-				Crownwood.DotNetMagic.Controls.Node rmc = FindRMCNode(target.Parent);
-				rmc.Nodes.Add(cpn);
+				Crownwood.DotNetMagic.Controls.Node rmcNode = FindRMCNode(target.Parent);
+				rmcNode.Nodes.Add(cpn);
 				
 				return base.RMCPort(target);
 			}

@@ -37,7 +37,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
 		/// that still carries the view and its title.
 		/// </summary>
 		public override ViewCreationResult CreateView(AlexObject target,string command_id) {
-			RMC rmc = (RMC)(target as RMC);
+			RMC rmc = target as RMC;
 			ViewCreationResult result = new ViewCreationResult();
 			RunningConfigView chart = new RunningConfigView(rmc,new RunningConfigGetTask(rmc));
 			// ExecDownload runs the script before the view is shown, and its result decides

@@ -31,7 +31,7 @@ namespace Tallelio.Alex.RMCCommander.Views {
             AlMenuItem item = new AlMenuItem(null,"save-to-file");
 			item.Text = CommanderEnv.Strings.GetString("ContextMenu.TargetDeviceConfigView.SaveAs");
 			item.ImageList = AlEnv.ImageList.IL16;
-			item.ImageIndex = 13;
+			item.ImageIndex = (int)ImageList16.SaveToFile;
             item.Click += new EventHandler(OnSaveToFileClicked);
             popupMenu.MenuCommands.Add(item);
 		}
