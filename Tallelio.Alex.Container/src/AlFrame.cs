@@ -555,11 +555,6 @@ namespace Tallelio.Alex.Container
 			}
 			return base.ProcessDialogKey( keyData );
 		}
-		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-		{
-			return base.ProcessCmdKey(ref msg, keyData);
-		}
-
 		private void SetupMenus()
 		{
 			_mainMenu = new MenuControl();
