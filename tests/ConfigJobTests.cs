@@ -118,6 +118,14 @@ namespace Tallelio.Tests
 			Assert.Equal(changed.DomainName, back.DomainName);
 			Assert.True(back.ContainsHostsInfo(host));
 			Assert.Equal(d.Interfaces[0].Address, back.Interfaces[0].Address);
+			NetworkConfigData moved = (NetworkConfigData)back.Clone();	// the same host name at a new address
+			moved.RemoveHostsInfo(host);
+			host.Address = IPAddress.Parse("192.0.2.78");
+			moved.AddHostsInfo(host);
+			Run(new NetworkConfigSetTask(moved, back, Rmc));
+			back = new NetworkConfigData(2);
+			Run(new NetworkConfigGetTask(back, Rmc));
+			Assert.True(back.ContainsHostsInfo(host));
 			Run(new NetworkConfigSetTask(d, back, Rmc));
 		}
 

@@ -124,15 +124,15 @@ namespace Tallelio.Alex.RMCCommander {
 				}
 			}
 			
-			// Hosts are compared as whole entries, so a changed address is sent as a set for the
-			// new entry plus a "set no" by name for the old one.
-			foreach(NetworkConfigData.HostsInfo info in _data.Hosts) {
-				if(_loadedData.ContainsHostsInfo(info)) continue;
-				script.AddCommand(CommanderUtil.CreateCommand("set hosts {0} {1}", info.HostName, info.Address.ToString()));
-			}
+			// Hosts are compared as whole entries, so a changed address is sent as a "set no" by
+			// name for the old entry, then a set for the new one.
 			foreach(NetworkConfigData.HostsInfo info in _loadedData.Hosts) {
 				if(_data.ContainsHostsInfo(info)) continue;
 				script.AddCommand(CommanderUtil.CreateCommand("set no hosts {0}", info.HostName));
+			}
+			foreach(NetworkConfigData.HostsInfo info in _data.Hosts) {
+				if(_loadedData.ContainsHostsInfo(info)) continue;
+				script.AddCommand(CommanderUtil.CreateCommand("set hosts {0} {1}", info.HostName, info.Address.ToString()));
 			}
 			
 			
