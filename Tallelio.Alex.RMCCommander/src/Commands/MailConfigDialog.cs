@@ -156,9 +156,8 @@ namespace Tallelio.Alex.RMCCommander.Commands
             }
             catch (Exception)
             {
-                // Only a warning is shown here; execution still reaches base.ShowDialog, so the
-                // form opens with whatever was filled before the failure.
                 CommanderUtil.Warning(AlEnv.Frame, "Message.Common.FailedToObtainingData");
+                return DialogResult.Cancel;
             }
             return base.ShowDialog();
         }
