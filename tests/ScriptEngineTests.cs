@@ -169,6 +169,8 @@ public class ScriptEngineTests
 		Assert.True(con.ConnectionTag.IsTerminated);
 		for(int i=0; i<50 && AlEnv.ConnectionManager.GetConnection(rmc)!=null; i++) Thread.Sleep(100);
 		Assert.Null(AlEnv.ConnectionManager.GetConnection(rmc));
+		p.Port = 1;	// the connection goes to the param's port, where nothing listens
+		Assert.Null(AlEnv.ConnectionManager.GetOrCreateConnection(null, rmc, p));
 	}
 
 	// The device closes every session about 1 s after "reload": the dead connection leaves the manager, the next one is fresh.

@@ -165,6 +165,7 @@ namespace Tallelio.Alex.RMCCommander
 
 			Tallelio.Alex.Connection.AlexConnectionParam cp = GetConnectionParam(_targetRMC);
 			VaraTerm.SSHTerminalParam p = new VaraTerm.SSHTerminalParam(VaraTerm.ConnectionMethod.SSH2,cp.Address.ToString(),cp.LoginAccount,cp.Password);
+			p.Port = cp.Port;
 			p.Encoding = VaraTerm.EncodingType.NEC_JIS;
 			p.LogType = VaraTerm.LogType.None;
 			p.AuthType = VaraTerm.AuthType.Password;

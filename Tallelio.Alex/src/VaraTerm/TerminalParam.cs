@@ -36,16 +36,19 @@ namespace VaraTerm
 	{
 		private string _host;
 		private ConnectionMethod _method;
+		private int _port;
 
 		protected TCPTerminalParam(ConnectionMethod method, string host) {
 			_method = method;
 			_host = host;
+			_port = method==ConnectionMethod.Telnet ? 23 : 22;
 		}
 		public string Host {
 			get {return _host;}
 		}
 		public int Port {
-			get {return _method==ConnectionMethod.Telnet ? 23 : 22;}
+			get {return _port;}
+			set {_port = value;}
 		}
 		public ConnectionMethod Method {
 			get {return _method;}

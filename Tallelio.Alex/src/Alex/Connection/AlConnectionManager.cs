@@ -96,6 +96,7 @@ namespace Tallelio.Alex.Connection
 		/// </summary>
 		private static SSHTerminalParam FillSSHParam(AlexConnectionParam param) {
 			SSHTerminalParam xparam = new SSHTerminalParam(GetConnectionMethod(param), param.Address.ToString(), param.LoginAccount, param.Password);
+			xparam.Port = param.Port;
 			xparam.Encoding = EncodingType.EUC_JP;
 			xparam.LogType = LogType.None;
 			xparam.AuthType = GetAuthType(param);

@@ -107,6 +107,7 @@ namespace Tallelio.Alex.Views
 			// controller's address. The settings are EUC-JP encoding, no logging, and CR as the
 			// transmitted newline.
 			SSHTerminalParam tp = new SSHTerminalParam(ConnectionMethod.SSH2, param.Address.ToString(), param.LoginAccount, param.Password);
+			tp.Port = param.Port;
 			tp.Encoding = EncodingType.EUC_JP;
 			tp.LogType = LogType.None;
 			tp.AuthType = AuthType.Password;
@@ -120,6 +121,7 @@ namespace Tallelio.Alex.Views
 			AlexConnectionParam param = GetConnectionParam(rmc);
 
 			SSHTerminalParam tp = new SSHTerminalParam(ConnectionMethod.SSH2, param.Address.ToString(), param.LoginAccount, param.Password);
+			tp.Port = param.Port;
 			tp.Encoding = EncodingType.EUC_JP;
 			tp.LogType = LogType.None;
 			tp.AuthType = AuthType.Password;
