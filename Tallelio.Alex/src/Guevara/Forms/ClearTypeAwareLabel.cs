@@ -11,12 +11,11 @@ namespace Tallelio.Guevara.Forms {
 		}
 
 		/// <summary>
-		/// The hint is set after base.OnPaint has drawn the text, so it has no effect on this paint
-		/// pass.
+		/// The hint is set before base.OnPaint draws the text, so this paint pass uses it.
 		/// </summary>
 		protected override void OnPaint(PaintEventArgs args) {
-			base.OnPaint(args);
 			args.Graphics.TextRenderingHint = _clearType ? System.Drawing.Text.TextRenderingHint.ClearTypeGridFit : System.Drawing.Text.TextRenderingHint.SystemDefault;
+			base.OnPaint(args);
 		}
 	}
 }
