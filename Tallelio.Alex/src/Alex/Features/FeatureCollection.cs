@@ -175,8 +175,8 @@ namespace Tallelio.Alex.Features
 					//ここでnewされたView(ex SessionListView)同士が1つのFeatureを共有してはならない
 					//FeatureはAlexContainerにAddされたViewのものだけを使えば十分
 					foreach(AlexObject target in mi.TargetObject){
-						// One view is created per target, and only results marked Send are added
-						// to the container.
+						// One view is created per target, and only results that succeeded are
+						// added to the container.
 						ViewCreationResult r = ((AlViewFactory)mi.Owner).CreateView(target, mi.CommandID);
 						if(r.result == CommandResult.Succeeded){
 							AlEnv.AlexContainer.AddView(r);
